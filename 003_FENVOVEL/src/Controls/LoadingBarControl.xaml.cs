@@ -1,0 +1,17 @@
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace FENVOVEL.Controls
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class LoadingBarControl : ContentView
+    {
+        /// <summary>
+        /// Builds the spinner and translated loading message from the markup.
+        /// </summary>
+        public LoadingBarControl()
+        {
+            InitializeComponent();
+        }
+    }
+}

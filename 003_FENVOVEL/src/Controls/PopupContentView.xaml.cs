@@ -1,0 +1,17 @@
+using FENVOVEL.Models;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace FENVOVEL.Controls
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class PopupContentView : ContentView
+    {
+        public PopupContentView(Popup popup)
+        {
+            InitializeComponent();
+            // Every XAML binding here, including button visibility and styling, reads this popup.
+            this.BindingContext = popup;
+        }
+    }
+}

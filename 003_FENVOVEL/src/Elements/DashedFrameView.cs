@@ -1,0 +1,9 @@
+using Xamarin.Forms;
+
+namespace FENVOVEL.Elements
+{
+    /// <summary>
+    /// A frame with a dashed border.
+    /// </summary>
+	public class DashedFrameView : Frame { }
+}

@@ -1,0 +1,10 @@
+namespace FENVOVEL.Models.Data.Content
+{
+    /// <summary>
+    /// Carries the ContentItemType that GenericDataTemplateSelector reads for headers.
+    /// </summary>
+    public interface IContentItem
+    {
+        ContentItemType ContentItemType { get; set; }
+    }
+}

@@ -1,0 +1,17 @@
+using Syncfusion.ListView.XForms;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace FENVOVEL.Pages
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class ConversionUnitSelectionPage : BasePage
+    {
+        public ConversionUnitSelectionPage()
+        {
+            // Cells bind through the page's BindingContext because each cell's own context is its
+            // entry.
+            InitializeComponent();
+        }
+    }
+}

@@ -1,0 +1,13 @@
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+namespace FENVOVEL.Pages.Settings
+{
+	public partial class OpenSourcePage : BasePage
+	{
+		public OpenSourcePage ()
+		{
+			// Builds the XAML-declared list; must run before any access to its elements.
+			InitializeComponent ();
+		}
+	}
+}

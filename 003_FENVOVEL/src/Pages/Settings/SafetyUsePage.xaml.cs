@@ -1,0 +1,17 @@
+using Syncfusion.ListView.XForms;
+using Xamarin.Forms;
+
+namespace FENVOVEL.Pages.Settings
+{
+    public partial class SafetyUsePage : BasePage
+    {
+        /// <summary>
+        /// InitializeComponent loads the XAML list, which binds to Content on the binding context;
+        /// no context is set here.
+        /// </summary>
+        public SafetyUsePage()
+        {
+            InitializeComponent();
+        }
+    }
+}

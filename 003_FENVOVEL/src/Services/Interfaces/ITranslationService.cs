@@ -1,0 +1,24 @@
+using System;
+using System.Globalization;
+using Xamarin.Forms;
+
+namespace FENVOVEL.Services.Interfaces
+{
+    /// <summary>
+    /// Contract for string lookup from a resource file.
+    /// </summary>
+    public interface ITranslationService
+    {
+        void LoadResourceFile(Type resourceFileType);
+        /// <summary>
+        /// Looks up id using the resources loaded by LoadResourceFile and the current CultureInfo.
+        /// </summary>
+        string Translate(string id);
+
+        CultureInfo CultureInfo
+        {
+            get;
+            set;
+        }
+    }
+}

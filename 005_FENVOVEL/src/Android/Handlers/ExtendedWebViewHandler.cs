@@ -1,0 +1,23 @@
+using Android.Webkit;
+using Microsoft.Maui.Handlers;
+using FENVOVEL.Android.Utils;
+using FENVOVEL.Elements;
+
+namespace FENVOVEL.Android.Handlers;
+
+/// <summary>
+/// Handler used for the EDIXhtml
+/// </summary>
+public class ExtendedWebViewHandler : WebViewHandler
+{
+	protected override global::Android.Webkit.WebView CreatePlatformView()
+	{
+		var nativeWebView = base.CreatePlatformView();
+
+		// The client is attached through the mapper so it replaces the default client whenever the
+		// WebViewClient mapping runs; a virtual view that is not a CustomWebView is passed as
+		// null.
+		Mapper.AppendToMapping("WebViewClient", (handler, view) => handler.PlatformView.SetWebViewClient(new ExtendedWebViewClient(handler.VirtualView as CustomWebView, this)));
+		return nativeWebView;
+	}
+}

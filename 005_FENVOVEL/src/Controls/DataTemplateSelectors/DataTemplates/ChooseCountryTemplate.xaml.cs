@@ -1,0 +1,16 @@
+using Microsoft.Extensions.Logging;
+using Syncfusion.Maui.ImageEditor;
+
+namespace FENVOVEL.Controls.DataTemplateSelectors.DataTemplates
+{
+	public partial class ChooseCountryTemplate : ContentView
+	{
+		/// <summary>
+		/// Built from its XAML only and picked for ChooseCountryButton items.
+		/// </summary>
+		public ChooseCountryTemplate()
+		{
+			InitializeComponent();
+		}
+	}
+}

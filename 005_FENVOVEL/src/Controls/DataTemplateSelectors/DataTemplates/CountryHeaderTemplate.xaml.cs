@@ -1,0 +1,12 @@
+namespace FENVOVEL.Controls.DataTemplateSelectors.DataTemplates;
+
+public partial class CountryHeaderTemplate : ContentView
+{
+	/// <summary>
+	/// Built from its XAML only and picked for CountryHeaderAndButton items.
+	/// </summary>
+	public CountryHeaderTemplate()
+	{
+		InitializeComponent();
+	}
+}

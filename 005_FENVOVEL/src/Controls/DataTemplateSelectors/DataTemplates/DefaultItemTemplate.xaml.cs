@@ -1,0 +1,12 @@
+namespace FENVOVEL.Controls.DataTemplateSelectors.DataTemplates;
+
+public partial class DefaultItemTemplate : ContentView
+{
+	/// <summary>
+	/// Built from its XAML only and picked for DefaultItem items.
+	/// </summary>
+	public DefaultItemTemplate()
+	{
+		InitializeComponent();
+	}
+}

@@ -1,0 +1,15 @@
+using Microsoft.Extensions.Logging;
+
+namespace FENVOVEL.Controls.DataTemplateSelectors.DataTemplates
+{
+	public partial class EmbassyItemTemplate : ContentView
+	{
+		/// <summary>
+		/// Built from its XAML only and picked for EmbassyItem items.
+		/// </summary>
+		public EmbassyItemTemplate()
+		{
+			InitializeComponent();
+		}
+	}
+}

@@ -1,0 +1,12 @@
+namespace FENVOVEL.Controls.DataTemplateSelectors.DataTemplates;
+
+public partial class EmbassyMapTemplate : ContentView
+{
+	/// <summary>
+	/// Built from its XAML only and picked for EmbassyMap items.
+	/// </summary>
+	public EmbassyMapTemplate()
+	{
+		InitializeComponent();
+	}
+}

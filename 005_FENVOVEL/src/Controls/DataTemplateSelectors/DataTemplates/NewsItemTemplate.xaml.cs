@@ -1,0 +1,12 @@
+namespace FENVOVEL.Controls.DataTemplateSelectors.DataTemplates;
+
+public partial class NewsItemTemplate : ContentView
+{
+	/// <summary>
+	/// Built from its XAML only and picked for NewsItem items.
+	/// </summary>
+	public NewsItemTemplate()
+	{
+		InitializeComponent();
+	}
+}

@@ -1,0 +1,10 @@
+using FENVOVEL.Models.Data.Content;
+
+namespace FENVOVEL.Models.Data;
+
+/// <summary>
+/// Own type so embassy blocks can be told apart from other blocks.
+/// </summary>
+public class EmbassyContentBlock : ContentBlock
+{
+}

@@ -1,0 +1,10 @@
+namespace FENVOVEL.Models.Enums;
+
+/// <summary>
+/// The two app icon variants the app can switch between.
+/// </summary>
+public enum AppIconType
+{
+    LightBackground,
+    DarkBackground
+}

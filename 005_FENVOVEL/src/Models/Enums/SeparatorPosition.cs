@@ -1,0 +1,10 @@
+namespace FENVOVEL.Models.Enums;
+
+/// <summary>
+/// Where a separator line is drawn on an item.
+/// </summary>
+public enum SeparatorPosition
+{
+    Top,
+    Bottom
+}

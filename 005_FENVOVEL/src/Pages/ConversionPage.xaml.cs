@@ -1,0 +1,18 @@
+using FENVOVEL.DataStores;
+using FENVOVEL.DependencyServices;
+using FENVOVEL.Helpers;
+using FENVOVEL.Models;
+using FENVOVEL.PopUp;
+using FENVOVEL.ViewModels.Conversion;
+using System.Text.Json;
+
+namespace FENVOVEL.Pages;
+
+public partial class ConversionPage : BasePage
+{
+    public ConversionPage()
+    {
+        // Builds the XAML layout; must run before any named element is used.
+        InitializeComponent();
+    }
+}
