@@ -25,6 +25,7 @@ namespace BraroNix
         /// </summary>
         private static BraroNixInstance? _braroNix; // NULL by default, only set after initialization
 
+#if ANDROID
         internal static Android.App.Activity CurrentActivity => InternalHelpers.ReturnValueOrThrowIfNotInitialized(typeof(BraroNix), _braroNix, _braroNix?.CurrentActivity);
         internal static Android.Content.Context CurrentContext => InternalHelpers.ReturnValueOrThrowIfNotInitialized(typeof(BraroNix), _braroNix, _braroNix?.CurrentContext);
 
@@ -33,6 +34,7 @@ namespace BraroNix
         /// lifecycle hooks are registered after Initialize for that reason.
         /// </summary>
         internal static void SetCurrentActivity(Android.App.Activity activity) => _braroNix.CurrentActivity = activity;
+#endif
 
         /// <summary>
         /// IsInitialized

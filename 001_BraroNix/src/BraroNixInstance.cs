@@ -20,6 +20,7 @@ namespace BraroNix
 
         private const string _dbEncryptionHardwareKey = "BraroNixDBEncryptionHardwareKey";
 
+#if ANDROID
         public Android.App.Activity? CurrentActivity
         {
             get
@@ -51,6 +52,7 @@ namespace BraroNix
                 }
             }
         }
+#endif
         private void DisableStorageFolderBackup()
         {
             
@@ -81,7 +83,9 @@ namespace BraroNix
         /// Held weakly so a destroyed activity can be collected; readers must accept a null
         /// activity.
         /// </summary>
+#if ANDROID
         private readonly WeakReference<Android.App.Activity?> _currentActivity = new(null);
+#endif
 
         internal BraroNixInstance(BraroNixConfiguration configuration, ILogger? logger)
         {

@@ -3,12 +3,16 @@ using BraroNix.Configuration;
 using BraroNix.Logging;
 using BraroNix.RemoteConfig;
 using BraroNix.Security;
+#if ANDROID
 using Firebase;
+#endif
 using Microsoft.Maui.Controls.Hosting;
 using Microsoft.Maui.Controls.PlatformConfiguration;
 using Microsoft.Maui.Hosting;
 using Microsoft.Maui.LifecycleEvents;
+#if ANDROID
 using Plugin.Firebase.Core.Platforms.Android;
+#endif
 
 namespace BraroNix
 {
@@ -40,10 +44,12 @@ namespace BraroNix
             
             // Firebase is only registered when a key is given, because remote config is unusable
             // without a key to verify its signed values.
+#if ANDROID
             if (remoteConfigPublicKey != null)
             {
                 builder.RegisterFirebaseServices();
             }
+#endif
             var configuration = new BraroNixConfiguration(internalStoragePassword, useInternalUrls)
             {
                 RemoteConfigPublicKey = remoteConfigPublicKey
@@ -53,6 +59,7 @@ namespace BraroNix
 
             BraroNix.Initialize(configuration, logger);
 
+#if ANDROID
             // Activity hooks keep CurrentActivity pointed at the foreground activity for context
             // and display queries.
             builder.ConfigureLifecycleEvents(static lifecycle => lifecycle
@@ -79,6 +86,10 @@ namespace BraroNix
                     })
                 )
             );
+#else
+            // No activity here: the services start at once.
+            _ = Initialize();
+#endif
             return builder;
         }
 
@@ -109,6 +120,7 @@ namespace BraroNix
             }
         }
 
+#if ANDROID
         /// <summary>
         /// RegisterFirebaseServices
         /// 
@@ -127,5 +139,6 @@ namespace BraroNix
                 )
             );
         }
+#endif
     }
 }

@@ -20,6 +20,15 @@ namespace BraroNix.Exceptions
     }
 
     [Serializable]
+    public class NotInitializedException : Exception
+    {
+        public NotInitializedException(string message)
+            : base(message)
+        {
+        }
+    }
+
+    [Serializable]
     public class DebuggerException : Exception
     {
         public DebuggerException()

@@ -44,7 +44,7 @@ public static class Lifecycle
     /// <returns></returns>
     static async Task<Mns2LifecycleResponse?> RequestUpdateStatusFromMnsAsync(string appCode, TargetEnvironment targetEnvironment, string appVersion, HttpClient? httpClient = null)
     {
-        var envConfig = BraroNix.Configuration.Configuration.GetConfiguration(targetEnvironment);
+        var envConfig = global::BraroNix.Configuration.Configuration.GetConfiguration(targetEnvironment);
         var uri = UrlBuilder.Combine(envConfig.MnsHostLifecycle, envConfig.MnsLifecycleUpdateCheckUrl);
 
         var data = new Mns2LifecycleRequest
@@ -55,7 +55,7 @@ public static class Lifecycle
             Platform = SystemInfo.SystemInfo.Platform == SystemInfo.Platform.Android ? 1 : 2,
         };
 
-        var result = await Network.Network.PostAsync<Mns2LifecycleResponse>(uri, data, envConfig.LifecycleDataPower, httpClient: httpClient ?? BraroNix.InternalHttpClient);
+        var result = await Network.Network.PostAsync<Mns2LifecycleResponse>(uri, data, envConfig.LifecycleDataPower, customHttpClient: httpClient ?? BraroNix.InternalHttpClient);
         if (result.IsSuccess)
         {
             return result.Result;
@@ -97,10 +97,12 @@ public static class Lifecycle
 
     private static string GetInternalAppStoreUriString()
     {
+#if ANDROID
         if (AppConfig.AppConfig.IsAvailable && AppConfig.AppConfig.TryGetValue("DboDeviceToken", out string dboToken) && !string.IsNullOrWhiteSpace(dboToken))
         {
             return string.Format(InternalAppStoreUriString, dboToken, Microsoft.Maui.ApplicationModel.AppInfo.PackageName);
         }
+#endif
         return DefaultInternalAppStoreUriString;
     }
 }

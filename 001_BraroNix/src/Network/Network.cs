@@ -8,7 +8,13 @@ using System.Net;
 using System.Net.Http;
 using System.Net.Http.Headers;
 using System.Threading.Tasks;
+#if ANDROID
 using Xamarin.Android.Net;
+#else
+using System.Net.Security;
+using System.Security.Cryptography.X509Certificates;
+using AndroidMessageHandler = System.Net.Http.HttpClientHandler;
+#endif
 
 namespace BraroNix.Network
 {
@@ -28,7 +34,18 @@ namespace BraroNix.Network
         /// </summary>
         static HttpMessageHandler GetHttpMessageHandler(NetworkConfiguration networkConfiguration)
         {
+#if ANDROID
             return new ObritecAndroidMessageHandler() { AllowAutoRedirect = networkConfiguration.AllowAutoRedirect };
+#else
+            // The pins are checked on the chain the server presents, after the platform's own checks.
+            return new HttpClientHandler
+            {
+                AllowAutoRedirect = networkConfiguration.AllowAutoRedirect,
+                ServerCertificateCustomValidationCallback = (request, certificate, chain, sslPolicyErrors) =>
+                    sslPolicyErrors == SslPolicyErrors.None &&
+                    PinHelper.ValidateCertificate(BraroNix.PinConfiguration.Pins, request.RequestUri?.Host, chain.ChainElements.Select(x => (X509Certificate)x.Certificate).ToList())
+            };
+#endif
         }
 
         static void UpdateDefaultNetworkConfigurationForNativeHandler(NetworkConfiguration networkConfiguration)

@@ -17,6 +17,8 @@ namespace BraroNix.Network
 {
     internal static class NetworkHelper
     {        
+        private static Configuration.BraroNixConfiguration BraroNixConfiguration => BraroNix.BraroNixConfiguration;
+
         internal static async Task<NetworkResponse<T>> NetworkRequestAsync<T>(HttpMethod httpMethod, string url, 
             object body, 
             string appAuthorizationUsernameAndPassword = null, string authorizationUsernameAndPassword = null,  
@@ -76,13 +78,14 @@ namespace BraroNix.Network
                 // checked. Any one match marks the failure.
                 networkResponse.IsSSLFailure = ex?.InnerException?.Message?.Contains("TrustFailure") == true ||
                     ex?.GetType()?.Name == "SSLPeerUnverifiedException" ||
+                    ex?.InnerException is System.Security.Authentication.AuthenticationException ||
                     (ex != null && ex.StackTrace != null && ex.StackTrace.Contains("SSLPeerUnverifiedException"));
 
                 if (networkResponse.IsSSLFailure)
                 {
                     // Expired pins are only looked up after a pinning failure, so this flag stays
                     // false for every other kind of error.
-                    networkResponse.IsSSLFailureBecauseOfExpiredPins = PinHelper.PinsAreExpired(BraroNixConfiguration.ActivePins, url);
+                    networkResponse.IsSSLFailureBecauseOfExpiredPins = PinHelper.PinsAreExpired(BraroNix.ActivePins, url);
                 }
             }
             // Logging also runs after a failure, and then the headers are null unless SendAsync

@@ -1,5 +1,6 @@
 using BraroNix.Configuration;
 using BraroNix.Notification.SendV2;
+using BraroNix.Notification.Shared.Enum;
 using BraroNix.Security;
 using System.Collections.Generic;
 using System.Threading.Tasks;

@@ -4,6 +4,7 @@ using BraroNix.Internal;
 using BraroNix.Logging;
 using BraroNix.Network;
 using BraroNix.Notification.SendV2;
+using BraroNix.Notification.Shared.Enum;
 using BraroNix.Security;
 using BraroNix.SystemInfo;
 using System;

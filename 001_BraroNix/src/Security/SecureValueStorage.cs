@@ -22,6 +22,8 @@ namespace BraroNix.Security
 		/// </summary>
 		private string _storageKey;
 
+		private static InternalDatabase InternalDatabase => BraroNix.InternalDatabase;
+
 		/// <summary>Initializes an instance of <see cref="SecureValueStorage{T}"/>.</summary>
 		/// <param name="storageKey">The storage key to use</param>
 		/// <exception cref="ArgumentNullException">Throws an <see cref="ArgumentNullException"/> if the specified storage key is either null or empty.</exception>

@@ -1,5 +1,7 @@
 #if ANDROID
 using BraroNix.Forms.Platforms.Android.Controls;
+#else
+using MauiButtonToggleGroup = System.Object;
 #endif
 
 using System.Diagnostics.CodeAnalysis;
