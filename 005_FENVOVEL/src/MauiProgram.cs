@@ -1,10 +1,14 @@
+#if ANDROID
 using BraroNix.Android.Handlers;
+#endif
 using BraroNix.Configuration;
 using BraroNix.Network;
 using BraroNix.SystemInfo;
 using Microsoft.Extensions.Logging;
+#if ANDROID
 using FENVOVEL.Android.CustomRenderers;
 using FENVOVEL.Android.Handlers;
+#endif
 using FENVOVEL.Constants;
 using FENVOVEL.Elements;
 using FFImageLoading.Maui;
@@ -15,8 +19,10 @@ using Microsoft.Maui.LifecycleEvents;
 using Microsoft.Maui.Controls.Maps;
 using Microsoft.Maui.Controls.Hosting;
 using Microsoft.Maui.Maps.Handlers;
+#if ANDROID
 using Android.Gms.Common;
 using Android.Gms.Maps;
+#endif
 
 namespace FENVOVEL;
 
@@ -33,6 +39,7 @@ public static class MauiProgram
             {
                 handlers.AddMauiMaps();
             })
+#if ANDROID
             .ConfigureLifecycleEvents(events =>
             {
                 events.AddAndroid(android => android.OnCreate((a, b) =>
@@ -55,7 +62,9 @@ public static class MauiProgram
                         }
                     }
                 }));
-            });
+            })
+#endif
+            ;
 
         return builder;
     }

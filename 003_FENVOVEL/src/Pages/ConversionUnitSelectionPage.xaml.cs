@@ -1,6 +1,6 @@
-using Syncfusion.ListView.XForms;
-using Xamarin.Forms;
-using Xamarin.Forms.Xaml;
+using Syncfusion.Maui.ListView;
+using Microsoft.Maui.Controls;
+using Microsoft.Maui.Controls.Xaml;
 
 namespace FENVOVEL.Pages
 {

@@ -1,8 +1,8 @@
 using FENVOVEL.Models;
 using FENVOVEL.Services;
-using Syncfusion.ListView.XForms;
-using Xamarin.Forms;
-using Xamarin.Forms.Xaml;
+using Syncfusion.Maui.ListView;
+using Microsoft.Maui.Controls;
+using Microsoft.Maui.Controls.Xaml;
 
 namespace FENVOVEL.Pages
 {

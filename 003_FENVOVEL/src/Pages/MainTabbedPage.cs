@@ -1,7 +1,7 @@
 using FENVOVEL.Effects;
-using Xamarin.Forms;
-using Xamarin.Forms.PlatformConfiguration;
-using AndroidShell = Xamarin.Forms.PlatformConfiguration.AndroidSpecific;
+using Microsoft.Maui.Controls;
+using Microsoft.Maui.Controls.PlatformConfiguration;
+using AndroidShell = Microsoft.Maui.Controls.PlatformConfiguration.AndroidSpecific;
 
 namespace FENVOVEL.Pages
 {

@@ -1,11 +1,9 @@
 using BraroNix.Extensions;
 using BraroNix.Forms.Command;
-using BraroNix.Gestures.Gestures;
 using BraroNix.Logging;
 using BraroNix.SystemInfo;
 using BraroNix.Accessibilty;
 using FENVOVEL.Constants;
-using FENVOVEL.Extensions;
 using FENVOVEL.Models;
 using FENVOVEL.Models.Enums;
 using FENVOVEL.Resources.Styles;
@@ -16,8 +14,8 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Threading.Tasks;
 using System.Windows.Input;
-using Xamarin.Essentials;
-using Xamarin.Forms;
+using Microsoft.Maui.ApplicationModel;
+using Microsoft.Maui.Controls;
 
 namespace FENVOVEL.ViewModels
 {
@@ -264,7 +262,7 @@ namespace FENVOVEL.ViewModels
             get {
                 // Read on every get and never raised through PropertyChanged. Bindings will not
                 // update by themselves when the system theme changes.
-                if (Application.Current.RequestedTheme == OSAppTheme.Dark)
+                if (Application.Current.RequestedTheme == AppTheme.Dark)
                 {
                     return App.DarkTheme;
                 }

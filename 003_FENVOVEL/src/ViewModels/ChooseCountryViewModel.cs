@@ -8,7 +8,7 @@ using FENVOVEL.Constants;
 using FENVOVEL.Models.Data;
 using FENVOVEL.Models.Enums;
 using FENVOVEL.Services.Interfaces;
-using Xamarin.Forms;
+using Microsoft.Maui.Controls;
 
 namespace FENVOVEL.ViewModels
 {

@@ -6,7 +6,6 @@ using System.Threading.Tasks;
 using System.Windows.Input;
 using BraroNix.Forms.Command;
 using BraroNix.Logging;
-using BraroNix.Network.Shared;
 using FENVOVEL.Constants;
 using FENVOVEL.Models;
 using FENVOVEL.Models.Data;
@@ -15,8 +14,8 @@ using FENVOVEL.Models.DataTemplate;
 using FENVOVEL.Models.Enums;
 using FENVOVEL.Services.Interfaces;
 using Plugin.StoreReview;
-using Xamarin.Essentials;
-using Xamarin.Forms;
+using Microsoft.Maui.ApplicationModel;
+using Microsoft.Maui.Controls;
 
 namespace FENVOVEL.ViewModels
 {

@@ -1,7 +1,7 @@
 using System.Windows.Input;
-using Xamarin.Essentials;
+using Microsoft.Maui.ApplicationModel;
 
-using Xamarin.Forms;
+using Microsoft.Maui.Controls;
 
 namespace FENVOVEL.ViewModels
 {

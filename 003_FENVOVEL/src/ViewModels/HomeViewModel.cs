@@ -9,11 +9,9 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using System.Threading.Tasks;
 using System.Windows.Input;
-using FENVOVEL.Data.Extensions;
 using FENVOVEL.Models.Data.Content;
 using FENVOVEL.Models.Enums;
 using FENVOVEL.Services.Interfaces;
-using Xamarin.Forms.Internals;
 
 namespace FENVOVEL.ViewModels
 {

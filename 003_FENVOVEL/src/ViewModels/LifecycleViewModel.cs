@@ -6,18 +6,11 @@ using BraroNix.Lifecycle;
 using FENVOVEL.Constants;
 using FENVOVEL.Services.Interfaces;
 using Plugin.StoreReview;
-using Xamarin.Essentials;
-using Command = Xamarin.Forms.Command;
+using Microsoft.Maui.ApplicationModel;
+using Command = Microsoft.Maui.Controls.Command;
 
 namespace FENVOVEL.ViewModels
 {
-    public class LifecycleViewModelParameters
-    {
-        public Mns2LifecycleResponse LifecycleResponse { get; set; }
-
-        public Func<Task> OnContinue { get; set; }
-    }
-    
     /// <summary>
     /// Shows the lifecycle outcome (info, update, forced update, kill, erase) and chooses which
     /// buttons are visible.

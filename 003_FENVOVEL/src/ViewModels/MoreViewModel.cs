@@ -12,7 +12,7 @@ using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Threading.Tasks;
-using Xamarin.Essentials;
+using Microsoft.Maui.ApplicationModel;
 
 namespace FENVOVEL.ViewModels
 {
@@ -281,7 +281,7 @@ namespace FENVOVEL.ViewModels
                 DarkForeground = App.DarkTheme.ListIconDouaneColor,
 
                 Accessory = "icon_external_link",
-                Command = new Xamarin.Forms.Command(OpenOpenFeedbackPage),
+                Command = new Microsoft.Maui.Controls.Command(OpenOpenFeedbackPage),
                 AccessibilityTrait = Accessibility.AccessibilityTrait.Link
             });
         }

@@ -5,7 +5,7 @@ using FENVOVEL.Services.Interfaces;
 using System;
 using System.IO;
 using System.Threading.Tasks;
-using Xamarin.Forms;
+using Microsoft.Maui.Controls;
 
 namespace FENVOVEL.ViewModels
 {

@@ -7,7 +7,7 @@ using FENVOVEL.Services.Interfaces;
 using FENVOVEL.Models.Enums;
 using System.Threading.Tasks;
 using System.Windows.Input;
-using Xamarin.Forms;
+using Microsoft.Maui.Controls;
 
 namespace FENVOVEL.ViewModels
 {

@@ -9,7 +9,7 @@ using FENVOVEL.Models;
 using FENVOVEL.Models.Enums;
 using FENVOVEL.Services.Interfaces;
 using System.Windows.Input;
-using Xamarin.Essentials;
+using Microsoft.Maui.ApplicationModel;
 
 namespace FENVOVEL.ViewModels
 {

@@ -5,7 +5,7 @@ using Microsoft.Extensions.DependencyInjection;
 using FENVOVEL.Constants;
 using FENVOVEL.Models.Enums;
 using FENVOVEL.Services.Interfaces;
-using Xamarin.Forms;
+using Microsoft.Maui.Controls;
 
 namespace FENVOVEL.ViewModels
 {

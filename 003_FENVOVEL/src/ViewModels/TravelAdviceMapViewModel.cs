@@ -5,8 +5,8 @@ using FFImageLoading;
 using FENVOVEL.Models.Data;
 using System.Threading.Tasks;
 using BraroNix.Logging;
-using FFImageLoading.Forms;
-using Xamarin.Forms;
+using FFImageLoading.Maui;
+using Microsoft.Maui.Controls;
 
 namespace FENVOVEL.ViewModels
 {

@@ -3,7 +3,7 @@ using FENVOVEL.Models.Data;
 using System.Collections.Generic;
 using System.Threading.Tasks;
 using System.Windows.Input;
-using Xamarin.Essentials;
+using Microsoft.Maui.ApplicationModel;
 
 namespace FENVOVEL.ViewModels
 {

@@ -5,12 +5,11 @@ using System.Threading.Tasks;
 using System.Windows.Input;
 using BraroNix.Forms.Command;
 using BraroNix.Logging;
-using FENVOVEL.Helpers;
 using FENVOVEL.Models.Data;
 using FENVOVEL.Models.Enums;
 using FENVOVEL.Services.Interfaces;
-using Xamarin.Essentials;
-using Xamarin.Forms;
+using Microsoft.Maui.ApplicationModel;
+using Microsoft.Maui.Controls;
 
 namespace FENVOVEL.ViewModels
 {

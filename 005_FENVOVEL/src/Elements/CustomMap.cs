@@ -3,6 +3,7 @@ using BraroNix.SystemInfo;
 using Microsoft.Maui.Controls.Maps;
 using Microsoft.Maui.Devices.Sensors;
 using Microsoft.Maui.Maps;
+using Map = Microsoft.Maui.Controls.Maps.Map;
 
 
 namespace FENVOVEL.Elements

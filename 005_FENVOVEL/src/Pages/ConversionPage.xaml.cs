@@ -1,9 +1,4 @@
-using FENVOVEL.DataStores;
-using FENVOVEL.DependencyServices;
-using FENVOVEL.Helpers;
 using FENVOVEL.Models;
-using FENVOVEL.PopUp;
-using FENVOVEL.ViewModels.Conversion;
 using System.Text.Json;
 
 namespace FENVOVEL.Pages;

@@ -1,6 +1,4 @@
 using FENVOVEL.Controls;
-using FENVOVEL.models.Tab70.Common;
-using FENVOVEL.MVVMVideoPlayer.Core;
 
 namespace FENVOVEL.Pages;
 public partial class GenericInformationPage : BasePage

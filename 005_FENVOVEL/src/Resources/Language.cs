@@ -1,4 +1,3 @@
-using FENVOVEL.Services.Languages;
 using FENVOVEL.Utils.Attributes;
 
 namespace FENVOVEL.Resources;

@@ -3,6 +3,7 @@ using BraroNix.Logging;
 using BraroNix.SystemInfo;
 using FENVOVEL.Constants;
 using FENVOVEL.Models.Database;
+using FENVOVEL.Services.Interfaces;
 using SQLite;
 using System;
 using System.IO;

@@ -115,7 +115,7 @@ namespace FENVOVEL.Services
         /// Defaults to the native prompt, unlike the alert and confirm methods. An empty entry
         /// counts as cancelled, like pressing cancel.
         /// </summary>
-        public async Task<(bool successful, string result)> PromptAsync(
+        public async Task<(bool accept, string result)> PromptAsync(
             string message, 
             string title = null, 
             string placeholder = null, 

@@ -1,7 +1,6 @@
 using System.IO.Compression;
 using FENVOVEL.Services.Interfaces;
 using FENVOVEL.Models.Data;
-using FENVOVEL.Views;
 using Path = System.IO.Path;
 using File = System.IO.File;
 using Microsoft.Maui.Networking;

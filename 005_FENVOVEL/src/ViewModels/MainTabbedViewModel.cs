@@ -1,5 +1,4 @@
 using FENVOVEL.Models.Enums;
-using FENVOVEL.Resources.Strings;
 
 using BraroNix.Extensions;
 

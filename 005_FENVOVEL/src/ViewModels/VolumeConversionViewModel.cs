@@ -4,9 +4,7 @@ using BraroNix.Logging;
 using FENVOVEL.Models.Data;
 using FENVOVEL.Models.Enums;
 using Microsoft.Maui.Controls;
-using FENVOVEL.Models.Utils;
 using BraroNix.Forms.Command;
-using BraroNix.Forms.Components;
 
 namespace FENVOVEL.ViewModels;
 

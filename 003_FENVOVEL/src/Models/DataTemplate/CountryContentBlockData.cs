@@ -1,7 +1,7 @@
 using System;
 using System.Windows.Input;
-using Xamarin.Forms;
-using Xamarin.Forms.Xaml;
+using Microsoft.Maui.Controls;
+using Microsoft.Maui.Controls.Xaml;
 
 namespace FENVOVEL.Models.DataTemplate
 {

@@ -1,7 +1,6 @@
-using FENVOVEL.Helpers;
 using FENVOVEL.Utils.Markup;
-using Xamarin.Forms;
-using Xamarin.Forms.Xaml;
+using Microsoft.Maui.Controls;
+using Microsoft.Maui.Controls.Xaml;
 
 namespace FENVOVEL.Pages.Settings
 {

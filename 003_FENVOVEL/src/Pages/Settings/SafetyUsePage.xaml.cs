@@ -1,5 +1,5 @@
-using Syncfusion.ListView.XForms;
-using Xamarin.Forms;
+using Syncfusion.Maui.ListView;
+using Microsoft.Maui.Controls;
 
 namespace FENVOVEL.Pages.Settings
 {

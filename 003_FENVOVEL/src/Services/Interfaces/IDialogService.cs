@@ -9,8 +9,8 @@ namespace FENVOVEL.Services.Interfaces
     {
         Task ShowWelcomeAsync();
         Task ShowNewNotificationPopupAsync();
-        Task AlertAsync(string message, string title = null, string okText = null);
-        Task<bool> ConfirmAsync(string message, string title = null, string okText = null, string cancelText = null);
+        Task AlertAsync(string message, string title = null, string okText = null, bool useNative = false);
+        Task<bool> ConfirmAsync(string message, string title = null, string okText = null, string cancelText = null, bool useNative = false);
         /// <summary>
         /// Takes button labels as params, so a call may pass zero buttons.
         /// </summary>
@@ -19,10 +19,10 @@ namespace FENVOVEL.Services.Interfaces
         /// Returns a tuple of whether the user confirmed and the entered text, with input capped by
         /// maxLength, which defaults to 60.
         /// </summary>
-        Task<(bool Confirmed, string Text)> PromptAsync(string message, string title = null, string placeholder = null,
+        Task<(bool accept, string result)> PromptAsync(string message, string title = null, string placeholder = null,
             string value = null, int maxLength = 60, string okText = null, string cancelText = null, bool useNative = true);
         void Toast(string message);
-        void ShowLoading(string message = null);
+        void ShowLoading();
         void HideLoading();
     }
 }

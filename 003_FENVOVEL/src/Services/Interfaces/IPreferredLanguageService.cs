@@ -1,6 +1,6 @@
 using System.Globalization;
 using FENVOVEL.Models.Enums;
-using Xamarin.Forms;
+using Microsoft.Maui.Controls;
 
 namespace FENVOVEL.Services.Interfaces
 {

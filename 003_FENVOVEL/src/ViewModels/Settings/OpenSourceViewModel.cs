@@ -3,14 +3,14 @@ using System.Linq;
 using System.Threading.Tasks;
 using System.Windows.Input;
 using BraroNix.Forms.Command;
-using FENVOVEL.Effects.Accessibility;
+using static FENVOVEL.Effects.Accessibility;
 using FENVOVEL.Models;
 using FENVOVEL.Models.Data;
 using FENVOVEL.Models.Data.Content;
 using FENVOVEL.Models.DataTemplate;
 using FENVOVEL.Utils.Json;
 using FENVOVEL.ViewModels.Base;
-using Xamarin.Essentials;
+using Microsoft.Maui.ApplicationModel;
 
 namespace FENVOVEL.ViewModels.Settings
 {

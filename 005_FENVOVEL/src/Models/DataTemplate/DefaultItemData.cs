@@ -31,4 +31,5 @@ public class DefaultItemData
     public Color DarkForeground { get; set; }
     public ICommand Command { get; set; }
     public object CommandParameter { get; set; }
+    public Effects.Accessibility.AccessibilityTrait AccessibilityTrait { get; set; } = Effects.Accessibility.AccessibilityTrait.Button;
 }

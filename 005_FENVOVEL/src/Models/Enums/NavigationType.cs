@@ -1,4 +1,3 @@
-using BraroNix.Forms.Extensions;
 
 namespace FENVOVEL.Models.Enums;
 

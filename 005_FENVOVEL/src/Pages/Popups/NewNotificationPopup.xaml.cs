@@ -1,6 +1,5 @@
 using CommunityToolkit.Maui.Core;
 using FENVOVEL.Utils;
-using FENVOVEL.Resourses.Strings;
 using Microsoft.Maui.Controls;
 using FENVOVEL.Services.Interfaces;
 using static BraroNix.SystemInfo.SystemInfo;

@@ -3,7 +3,6 @@ using FENVOVEL.Controls.DataTemplateSelectors;
 using FENVOVEL.Elements;
 using FENVOVEL.Utils;
 using FENVOVEL.Utils.Converters;
-using FENVOVEL.Utils.Enums;
 
 namespace FENVOVEL.Resources.Styles
 {

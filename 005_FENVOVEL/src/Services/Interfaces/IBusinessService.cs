@@ -1,4 +1,3 @@
-using FENVOVEL.Services.Data;
 
 namespace FENVOVEL.Services.Interfaces;
 

@@ -1,5 +1,4 @@
 using System.Globalization;
-using FENVOVEL.Utils.Extensions;
 
 namespace FENVOVEL.Utils.Converters
 {

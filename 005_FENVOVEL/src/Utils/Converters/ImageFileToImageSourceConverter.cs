@@ -1,7 +1,6 @@
 using System.Globalization;
 using FFImageLoading;
 using FFImageLoading.Maui;
-using FENVOVEL.DependencyInjection;
 
 namespace FENVOVEL.Utils.Converters
 {

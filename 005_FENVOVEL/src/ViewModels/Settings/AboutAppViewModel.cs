@@ -1,6 +1,5 @@
 using BraroNix.Forms.Command;
 using BraroNix.SystemInfo;
-using BraroNix.Utilities;
 using FENVOVEL.Models.Data;
 using FENVOVEL.Models.Data.Content;
 using FENVOVEL.Models.Enums;

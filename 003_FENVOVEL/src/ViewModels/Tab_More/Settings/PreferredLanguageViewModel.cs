@@ -4,7 +4,7 @@ using FENVOVEL.Models.Enums;
 using System.Windows.Input;
 using BraroNix.Forms.Command;
 using FENVOVEL.Services.Interfaces;
-using Xamarin.Forms;
+using Microsoft.Maui.Controls;
 
 namespace FENVOVEL.ViewModels.Tab_More.Settings
 {

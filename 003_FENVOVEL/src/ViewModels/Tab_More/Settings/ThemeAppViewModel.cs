@@ -1,7 +1,7 @@
 using System.Windows.Input;
 using BraroNix.Forms.Command;
 using FENVOVEL.Models.Enums;
-using Xamarin.Forms;
+using Microsoft.Maui.Controls;
 
 namespace FENVOVEL.ViewModels.Tab_More.Settings
 {
@@ -48,7 +48,7 @@ namespace FENVOVEL.ViewModels.Tab_More.Settings
 
             Title = Translate("Settings_Theme_Title");
 
-            ChangeThemeCommand = new Xamarin.Forms.Command<ThemeType>(SetTheme);
+            ChangeThemeCommand = new Microsoft.Maui.Controls.Command<ThemeType>(SetTheme);
         }
         #endregion
 

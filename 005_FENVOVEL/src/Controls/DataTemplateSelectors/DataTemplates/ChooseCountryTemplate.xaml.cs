@@ -3,7 +3,7 @@ using Syncfusion.Maui.ImageEditor;
 
 namespace FENVOVEL.Controls.DataTemplateSelectors.DataTemplates
 {
-	public partial class ChooseCountryTemplate : ContentView
+	public partial class ChooseCountryTemplate : ResourceDictionary
 	{
 		/// <summary>
 		/// Built from its XAML only and picked for ChooseCountryButton items.

@@ -3,7 +3,7 @@ using Syncfusion.Maui.ImageEditor;
 
 namespace FENVOVEL.Controls.DataTemplateSelectors.DataTemplates
 {
-	public partial class ContentButtonTemplate : ContentView
+	public partial class ContentButtonTemplate : ResourceDictionary
 	{
 		/// <summary>
 		/// Built from its XAML only and picked for ContentButton items.

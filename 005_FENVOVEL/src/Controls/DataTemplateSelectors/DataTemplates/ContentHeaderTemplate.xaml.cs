@@ -3,7 +3,7 @@ using Syncfusion.Maui.ImageEditor;
 
 namespace FENVOVEL.Controls.DataTemplateSelectors.DataTemplates
 {
-	public partial class ContentHeaderTemplate : ContentView
+	public partial class ContentHeaderTemplate : ResourceDictionary
 	{
 		/// <summary>
 		/// Built from its XAML only and picked for ContentHeader items.

@@ -3,7 +3,7 @@ using Syncfusion.Maui.ImageEditor;
 
 namespace FENVOVEL.Controls.DataTemplateSelectors.DataTemplates
 {
-	public partial class ContentListTemplate : ContentView
+	public partial class ContentListTemplate : ResourceDictionary
 	{
 		/// <summary>
 		/// Built from its XAML only and picked for ContentList items.

@@ -3,7 +3,7 @@ using Syncfusion.Maui.ImageEditor;
 
 namespace FENVOVEL.Controls.DataTemplateSelectors.DataTemplates
 {
-	public partial class ContentParagraphTemplate : ContentView
+	public partial class ContentParagraphTemplate : ResourceDictionary
 	{
 		/// <summary>
 		/// Built from its XAML only and picked for ContentParagraph items.

@@ -3,7 +3,7 @@ using Syncfusion.Maui.ImageEditor;
 
 namespace FENVOVEL.Controls.DataTemplateSelectors.DataTemplates
 {
-	public partial class ContentSpacerTemplate : ContentView
+	public partial class ContentSpacerTemplate : ResourceDictionary
 	{
 		/// <summary>
 		/// Built from its XAML only and picked for ContentSpacer items.

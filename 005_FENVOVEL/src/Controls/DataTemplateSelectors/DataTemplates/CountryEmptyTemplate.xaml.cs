@@ -3,7 +3,7 @@ using Syncfusion.Maui.ImageEditor;
 
 namespace FENVOVEL.Controls.DataTemplateSelectors.DataTemplates
 {
-	public partial class CountryEmptyTemplate : ContentView
+	public partial class CountryEmptyTemplate : ResourceDictionary
 	{
 		/// <summary>
 		/// Built from its XAML only and picked for CountryEmpty items.

@@ -1,6 +1,6 @@
 namespace FENVOVEL.Controls.DataTemplateSelectors.DataTemplates;
 
-public partial class CountryHeaderTemplate : ContentView
+public partial class CountryHeaderTemplate : ResourceDictionary
 {
 	/// <summary>
 	/// Built from its XAML only and picked for CountryHeaderAndButton items.

@@ -1,6 +1,6 @@
 namespace FENVOVEL.Controls.DataTemplateSelectors.DataTemplates;
 
-public partial class DefaultItemTemplate : ContentView
+public partial class DefaultItemTemplate : ResourceDictionary
 {
 	/// <summary>
 	/// Built from its XAML only and picked for DefaultItem items.

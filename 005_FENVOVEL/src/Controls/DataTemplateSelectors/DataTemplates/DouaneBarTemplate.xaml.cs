@@ -3,19 +3,11 @@ using Syncfusion.Maui.ImageEditor;
 
 namespace FENVOVEL.Controls.DataTemplateSelectors.DataTemplates
 {
-	public partial class DouaneBarTemplate : ContentView
+	public partial class DouaneBarTemplate : ResourceDictionary
 	{
 		public DouaneBarTemplate()
 		{
 			InitializeComponent();
-		}
-
-		/// <summary>
-		/// Only forwards to the base class; no extra work on a binding context change.
-		/// </summary>
-		protected override void OnBindingContextChanged()
-		{
-			base.OnBindingContextChanged();
 		}
 	}
 

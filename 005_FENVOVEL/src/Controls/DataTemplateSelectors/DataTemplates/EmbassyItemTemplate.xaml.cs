@@ -2,7 +2,7 @@ using Microsoft.Extensions.Logging;
 
 namespace FENVOVEL.Controls.DataTemplateSelectors.DataTemplates
 {
-	public partial class EmbassyItemTemplate : ContentView
+	public partial class EmbassyItemTemplate : ResourceDictionary
 	{
 		/// <summary>
 		/// Built from its XAML only and picked for EmbassyItem items.

@@ -4,7 +4,7 @@ using Pin = Microsoft.Maui.Controls.Maps.Pin;
 
 namespace FENVOVEL.Controls.DataTemplateSelectors.DataTemplates
 {
-	public partial class EmbassyListTemplate : ContentView
+	public partial class EmbassyListTemplate : ResourceDictionary
 	{
 		/// <summary>
 		/// Built from its XAML only and picked for EmbassyList items.

@@ -1,6 +1,6 @@
 namespace FENVOVEL.Controls.DataTemplateSelectors.DataTemplates;
 
-public partial class EmbassyMapTemplate : ContentView
+public partial class EmbassyMapTemplate : ResourceDictionary
 {
 	/// <summary>
 	/// Built from its XAML only and picked for EmbassyMap items.

@@ -3,7 +3,7 @@ using Syncfusion.Maui.ImageEditor;
 
 namespace FENVOVEL.Controls.DataTemplateSelectors.DataTemplates
 {
-	public partial class HyperlinkItemTemplate : ContentView
+	public partial class HyperlinkItemTemplate : ResourceDictionary
 	{
 		/// <summary>
 		/// Built from its XAML only and picked for HyperlinkItem items.

@@ -1,6 +1,6 @@
 namespace FENVOVEL.Controls.DataTemplateSelectors.DataTemplates;
 
-public partial class MapImageTemplate : ContentView
+public partial class MapImageTemplate : ResourceDictionary
 {
 	/// <summary>
 	/// Built from its XAML only and picked for MapImage items.

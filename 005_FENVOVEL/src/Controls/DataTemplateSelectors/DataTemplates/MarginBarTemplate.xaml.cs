@@ -3,7 +3,7 @@ using Syncfusion.Maui.ImageEditor;
 
 namespace FENVOVEL.Controls.DataTemplateSelectors.DataTemplates
 {
-	public partial class MarginBarTemplate : ContentView
+	public partial class MarginBarTemplate : ResourceDictionary
 	{
 		/// <summary>
 		/// Built from its XAML only and picked for MarginBar items.

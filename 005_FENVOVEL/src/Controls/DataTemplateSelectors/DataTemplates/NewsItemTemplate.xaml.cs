@@ -1,6 +1,6 @@
 namespace FENVOVEL.Controls.DataTemplateSelectors.DataTemplates;
 
-public partial class NewsItemTemplate : ContentView
+public partial class NewsItemTemplate : ResourceDictionary
 {
 	/// <summary>
 	/// Built from its XAML only and picked for NewsItem items.

@@ -1,6 +1,6 @@
 namespace FENVOVEL.Controls.DataTemplateSelectors.DataTemplates
 {
-	public partial class WorldMapButtonTemplate : ContentView
+	public partial class WorldMapButtonTemplate : ResourceDictionary
 	{
 		/// <summary>
 		/// Built from its XAML only and picked for WorldMapButton items.
