@@ -1,9 +1,5 @@
-using Xamarin.Forms;
-using CarouselView.FormsPlugin.Abstractions;
-using FENVOVEL.DataProvider;
-using FENVOVEL.Commands;
-using FENVOVEL.Common;
-using Xamarin.Essentials;
+using Microsoft.Maui.Controls;
+using Microsoft.Maui.ApplicationModel;
 using FENVOVEL.ViewModels;
 
 namespace FENVOVEL.Controls

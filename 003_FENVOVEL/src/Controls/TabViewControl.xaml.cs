@@ -2,7 +2,7 @@ using System;
 using System.Collections.ObjectModel;
 using System.Collections.Specialized;
 using System.Diagnostics.CodeAnalysis;
-using Xamarin.Forms;
+using Microsoft.Maui.Controls;
 
 namespace FENVOVEL.Controls
 {
@@ -219,7 +219,7 @@ namespace FENVOVEL.Controls
             };
             var view = new TabItemView { BindingContext = tab };
             view.GestureRecognizers.Add(tapGestureRecognizer);
-            TabViewGrid.Children.Add(view, TabViewGrid.ColumnDefinitions.Count - 1, 0);
+            TabViewGrid.Add(view, TabViewGrid.ColumnDefinitions.Count - 1, 0);
             // The carousel source and template are reassigned on every added tab.
             TabViewCarousel.ItemsSource = ItemSource;
             TabViewCarousel.ItemTemplate = new DataTemplate(() =>

@@ -1,5 +1,5 @@
 using System.Windows.Input;
-using Xamarin.Forms;
+using Microsoft.Maui.Controls;
 
 namespace FENVOVEL.Elements
 {
@@ -27,7 +27,7 @@ namespace FENVOVEL.Elements
                 }
 
                 SetValue(PreviousCommandProperty, value);
-                OnPropertyChanged();
+                OnPropertyChanged(nameof(PreviousCommand));
             }
         }
 
@@ -42,7 +42,7 @@ namespace FENVOVEL.Elements
                 }
 
                 SetValue(NextCommandProperty, value);
-                OnPropertyChanged();
+                OnPropertyChanged(nameof(NextCommand));
             }
         }
     }

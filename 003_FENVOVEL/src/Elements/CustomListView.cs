@@ -1,5 +1,5 @@
-using Syncfusion.ListView.XForms;
-using Xamarin.Forms;
+using Syncfusion.Maui.ListView;
+using Microsoft.Maui.Controls;
 
 namespace FENVOVEL.Elements
 {
@@ -10,8 +10,8 @@ namespace FENVOVEL.Elements
             // Caching strategy is chosen once at construction: Android creates new templates,
             // every other platform recycles them.
             ListViewCachingStrategy = Device.RuntimePlatform == Device.Android
-                ? ListViewCachingStrategy.CreateNewTemplate
-                : ListViewCachingStrategy.RecycleTemplate;
+                ? Syncfusion.Maui.ListView.ListViewCachingStrategy.CreateNewTemplate
+                : Syncfusion.Maui.ListView.ListViewCachingStrategy.RecycleTemplate;
         }
     }
 }

@@ -1,9 +1,13 @@
-using Forms9Patch;
-
 namespace FENVOVEL.Elements
 {
     /// <summary>
-    /// Derives from the Forms9Patch Label, not the Xamarin.Forms one.
+    /// A label that shows its text as HTML.
     /// </summary>
-    public class HtmlLabel : Label { }
+    public class HtmlLabel : Label
+    {
+        public HtmlLabel()
+        {
+            TextType = TextType.Html;
+        }
+    }
 }

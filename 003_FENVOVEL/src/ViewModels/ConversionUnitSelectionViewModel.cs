@@ -5,6 +5,7 @@ using System.Collections.ObjectModel;
 using System.Windows.Input;
 using BraroNix.Forms.Command;
 using FENVOVEL.Models.Data;
+using FENVOVEL.Resources;
 
 namespace FENVOVEL.ViewModels
 {
@@ -164,15 +165,15 @@ namespace FENVOVEL.ViewModels
             switch (parameters.Type)
             {
                 case ConversionType.Volume:
-                    Title = Translate(nameof(Strings.ConversionUnitSelection_Volume));
+                    Title = Translate(nameof(Translations.ConversionUnitSelection_Volume));
                     Icon = "volume";
                     break;
                 case ConversionType.Weight:
-                    Title = Translate(nameof(Strings.ConversionUnitSelection_Gewicht));
+                    Title = Translate(nameof(Translations.ConversionUnitSelection_Gewicht));
                     Icon = "gewicht";
                     break;
                 case ConversionType.Currency:
-                    Title = Translate(nameof(Strings.ConversionUnitSelection_Valuta));
+                    Title = Translate(nameof(Translations.ConversionUnitSelection_Valuta));
                     Icon = "geld";
                     break;
                 default:

@@ -3,6 +3,7 @@ using System.Threading.Tasks;
 using System.Windows.Input;
 using BraroNix.Forms.Command;
 using FENVOVEL.Models.Enums;
+using FENVOVEL.Resources;
 
 namespace FENVOVEL.ViewModels
 {
@@ -81,7 +82,7 @@ namespace FENVOVEL.ViewModels
         {
             base.Prepare();
 
-            Title = Translate(nameof(Strings.Conversion_Title));
+            Title = Translate(nameof(Translations.Conversion_Title));
             // The {0} placeholder is filled with the translated title when the page view is
             // tracked.
             AnalyticsPageName = "OM01 {0}";

@@ -16,6 +16,7 @@ using FENVOVEL.Services.Interfaces;
 using Plugin.StoreReview;
 using Microsoft.Maui.ApplicationModel;
 using Microsoft.Maui.Controls;
+using BraroNix.Network;
 
 namespace FENVOVEL.ViewModels
 {
@@ -509,7 +510,7 @@ namespace FENVOVEL.ViewModels
                     // Title tags are an analytics page code followed by the country name.
                     var title = $"WSA03 {Country.Name}";
 
-                    var bzContent = new ContentBlockCarouselData(Translate("CountryDetail_BZ_List"), title, Country.BzContent, ShowMorePressedCommand, ContentBlockListType.Welnebex);
+                    var bzContent = new ContentBlockCarouselData(Translate("CountryDetail_BZ_List"), title, Country.BzContent, ShowMorePressedCommand, ContentBlockListType.Buza);
 
                     if (Country.Embassies != null && Country.Embassies.Any())
                     {
@@ -637,7 +638,7 @@ namespace FENVOVEL.ViewModels
         private async Task OpenContentBlockListPageAsync(ContentBlockListViewModelParameters parameters)
         {
             // Any list type other than the advice list gets the customs title.
-            parameters.Title = parameters.ContentBlockListType == ContentBlockListType.Welnebex ? Translate("CountryDetail_BZ_List_Title") : Translate("CountryDetail_Douane");
+            parameters.Title = parameters.ContentBlockListType == ContentBlockListType.Buza ? Translate("CountryDetail_BZ_List_Title") : Translate("CountryDetail_Douane");
             await NavigationService.NavigateAsync<ContentBlockListViewModel, ContentBlockListViewModelParameters>(parameters, NavigationType.Push);
         }
 

@@ -35,7 +35,7 @@ namespace FENVOVEL.ViewModels
         {
             // A head name is shown only with a known agency type; a type outside the switch still
             // gets a heading, but an empty one.
-            if (!string.IsNullOrEmpty(Embassy.AgencyHead) && Embassy.AgencyType != AgencyType.None)
+            if (!string.IsNullOrEmpty(Embassy.AgencyHead) && Embassy.AgencyType != AgencyType.UnknownAgencyType)
             {
                 var title = GetAgencyHeadTitle(Embassy.AgencyType);
 

@@ -284,7 +284,7 @@ namespace FENVOVEL.ViewModels
             // news and last-modified data follow the requested mode.
             var nonEssentialDataRetrievalMode = retrievalMode == RetrievalMode.CacheOnly
                 ? RetrievalMode.CacheOnly
-                : RetrievalMode.Cache;
+                : RetrievalMode.CacheFirst;
 
             var newsItems = (await DataService.GetNewsItemsAsync(retrievalMode)).Result;
             var countriesLastModified = (await DataService.GetCountriesOpenDataLastModifiedAsync(retrievalMode)).Result;
@@ -307,7 +307,7 @@ namespace FENVOVEL.ViewModels
             {
                 items.Add(new WorldMapButtonData(ShowWorldMapPressedCommand));
             }
-            items.Add(new HeaderData(Translate("Home_FavoriteCountries"), true, true, NavigateToFavoriteInformationCommand, title: Translate("Home_FavoriteCountries_Toolbar_Title"), subtitle: Translate("Home_FavoriteCountries_Toolbar_Subtitle")));
+            items.Add(new HeaderData(Translate("Home_FavoriteCountries"), true, true, NavigateToFavoriteInformationCommand, helpButtonAccessibilityTitle: Translate("Home_FavoriteCountries_Toolbar_Title"), helpButtonAccessibilitySubtitle: Translate("Home_FavoriteCountries_Toolbar_Subtitle")));
             
             if (favoriteCountries.Any())
             {
@@ -378,7 +378,7 @@ namespace FENVOVEL.ViewModels
             DialogService.ShowLoading();
             // The loading dialog covers both the refresh and the availability check. An older
             // cached map is still opened, with a warning, when the refresh fails.
-            var worldMapResult = (await DataService.GetWorldMapAsync());
+            var worldMapResult = (await DataService.GetWorldMapAsync(RetrievalMode.Default));
             bool worldMapIsUpToDate = await _worldMapService.GetLatestWorldMapAsync(worldMapResult.Result);
             bool worldMapIsAvailable = await _worldMapService.IsWorldMapAvailableAsync();
             DialogService.HideLoading();

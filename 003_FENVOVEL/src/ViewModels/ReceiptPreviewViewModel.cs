@@ -118,7 +118,7 @@ namespace FENVOVEL.ViewModels
                 AnalyticsService.TrackPage("AB02 Kassabon toevoegen");
             }
 
-            await NavigationService.CloseAsync(isAnimated: true);
+            await NavigationService.CloseAsync(animated: true);
         }
 
         private void SetSource(FileType fileType, string filePath)

@@ -8,6 +8,7 @@ using FENVOVEL.Models.Enums;
 using System.Threading.Tasks;
 using System.Windows.Input;
 using Microsoft.Maui.Controls;
+using CommunityToolkit.Mvvm.Messaging;
 
 namespace FENVOVEL.ViewModels
 {
@@ -143,7 +144,7 @@ namespace FENVOVEL.ViewModels
             Title = renameReceipt.Name;
             // Other pages subscribed to "ReceiptTitle" get the new name, since this page's title
             // alone would not update them.
-            MessagingCenter.Send<object, string>(this, "ReceiptTitle", Title);
+            WeakReferenceMessenger.Default.Send(Title, "ReceiptTitle");
         }
 
         private async Task DeleteReceiptAsync()

@@ -102,7 +102,7 @@ namespace FENVOVEL.ViewModels
 
             // Navigation continues only inside the callback; on failure this method just hides the
             // loading dialog and stays on this page.
-            var success = await _lifecycleService.HandleLifeCycleAsync(ContinueAfterLifeCycleSuccess);
+            var success = await _lifecycleService.HandleLifeCycleAsync(ContinueAfterLifeCycleSuccess, allowCache: true, allowFailure: false);
 
             // If lifecycle request is not successfull, hide loading dialog
             if (!success)

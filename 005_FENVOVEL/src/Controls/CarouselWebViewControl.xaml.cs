@@ -1,6 +1,7 @@
 using FENVOVEL.Elements;
 using FENVOVEL.Models.Enums;
 using FENVOVEL.Services.Interfaces;
+using CommunityToolkit.Mvvm.Messaging;
 
 namespace FENVOVEL.Controls;
 public partial class CarouselWebViewControl : ContentView
@@ -17,7 +18,7 @@ public partial class CarouselWebViewControl : ContentView
         // Subscribes on every binding context change with no unsubscribe, so repeated changes can
         // re-register this view. The handler only pushes the theme into already loaded page
         // script.
-        MessagingCenter.Subscribe<string>(this, "ThemeChanged", (sender) =>
+        WeakReferenceMessenger.Default.Register<string, string>(this, "ThemeChanged", (_, sender) =>
         {
             webView?.Eval($"updateTheme('{GetCurrentTheme()}');");
         });

@@ -38,7 +38,7 @@ public partial class WebViewControl : ContentView
 
         // Subscribes on every binding context change; updateTheme must be defined by the theme
         // script, so if loading it failed the call does nothing useful.
-        MessagingCenter.Subscribe<string>(this, "ThemeChanged", (sender) =>
+        WeakReferenceMessenger.Default.Register<string, string>(this, "ThemeChanged", (_, sender) =>
         {
             if (webView != null)
             {

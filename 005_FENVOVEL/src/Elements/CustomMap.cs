@@ -83,7 +83,7 @@ namespace FENVOVEL.Elements
         private void MoveMapToFirstPinObject()
         {
             // Fraction of the spread added as margin: 0.25 on Android, 0.05 on other platforms.
-            var mapMarginPercentage = SystemInfo.Platform == Platform.Android ? .25 : .05;
+            var mapMarginPercentage = SystemInfo.Platform == BraroNix.SystemInfo.Platform.Android ? .25 : .05;
             // With no pins nothing moves and _movedToPin stays false, so the next binding-context
             // change tries again.
             if (Pins != null && Pins.Count > 0)

@@ -20,13 +20,14 @@ public partial class BasePage : ContentPage
 		if (DeviceInfo.Platform == DevicePlatform.iOS)
 		{
 			// On iOS we don't want a back button title on the next page. Instead we want the default back arrow.
-			SetValue(NavigationPage.BackButtonTitleProperty, string.Empty);
+			SetValue(Microsoft.Maui.Controls.NavigationPage.BackButtonTitleProperty, string.Empty);
 		}
 	}
 
 	protected override void OnNavigatedTo(NavigatedToEventArgs args)
 	{
 		base.OnNavigatedTo(args);
+#if ANDROID
 		// Full screen is the default when the binding context is not a BaseViewModel.
 		var requestFullScreen = true;
 		if (BindingContext is BaseViewModel baseViewModel)
@@ -40,6 +41,7 @@ public partial class BasePage : ContentPage
 		{
 			mainActivity?.SetStatusbarStyle(requestFullScreen);
 		}
+#endif
 	}
 
 	/// <summary>

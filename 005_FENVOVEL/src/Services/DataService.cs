@@ -265,7 +265,7 @@ namespace FENVOVEL.Services
             // server state this response reflects.
             var requestDateTime = DateTime.UtcNow;
 
-            var networkResult = await Network.GetAsync<T>(url, headers: headers, defaultJsonDeserializerSettings: jsonSerializerSettings);
+            var networkResult = await Network.GetAsync<T>(url, headers: headers, jsonSerializerSettings: jsonSerializerSettings);
 
             if(networkResult.IsSuccess || networkResult.StatusCode == 304)
             {

@@ -65,7 +65,7 @@ namespace FENVOVEL.Services
 
             // handle, based on the result. 
             // on success or failure (if failures are supported): continue immediately
-            if (response == null && allowFailure || (response != null && response.Status == Mns2Status.Success))
+            if (response == null && allowFailure || (response != null && response.Status == Mns2Status.Pass))
             {
                 await onSuccess.Invoke();
                 return true;

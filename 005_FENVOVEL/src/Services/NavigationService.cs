@@ -133,7 +133,8 @@ namespace FENVOVEL.Services
         {
             try
             {
-                if (navigationType == NavigationType.LazyTabSet)
+                // The first tab becomes current at once, so it gets a real page, not a placeholder.
+                if (navigationType == NavigationType.LazyTabSet && GetTabbedPage().Children.IsNullOrEmpty())
                 {
                     navigationType = NavigationType.TabSet;
                 }

@@ -41,7 +41,7 @@ public class PreferredLanguageService : IPreferredLanguageService
 
         string currentValue;
         // If an Android & CurrentPreferredLanguage is explicitly set (= meaning not system default), use that value and set to system globally
-        if (DeviceInfo.Platform == DevicePlatform.Android && _settingsService.CurrentPreferredLanguage != PreferredLanguage.SystemDefault)
+        if (DeviceInfo.Platform == DevicePlatform.Android && _settingsService.CurrentPreferredLanguage != PreferredLanguage.System)
         {
             currentValue = _settingsService.CurrentPreferredLanguage.GetAttribute<ResourceKeyAttribute>()
                 .ResourceKey;

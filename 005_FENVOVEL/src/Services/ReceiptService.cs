@@ -6,6 +6,7 @@ using FENVOVEL.Constants;
 using FENVOVEL.Models;
 using FENVOVEL.Models.Enums;
 using FENVOVEL.Services.Interfaces;
+using FENVOVEL.Resources;
 
 namespace FENVOVEL.Services
 {
@@ -156,10 +157,10 @@ namespace FENVOVEL.Services
             }
 
             var confirmDelete = await _dialogService.ConfirmAsync(
-                _translationService.Translate(ResourceKeys.Receipt_Dialog_Confirm_Delete_Message),
-                _translationService.Translate(ResourceKeys.Receipt_Dialog_Confirm_Delete_Title),
-                _translationService.Translate(ResourceKeys.Generic_Delete),
-                _translationService.Translate(ResourceKeys.Generic_Cancel));
+                _translationService.Translate(nameof(Translations.Receipt_Dialog_Confirm_Delete_Message)),
+                _translationService.Translate(nameof(Translations.Receipt_Dialog_Confirm_Delete_Title)),
+                _translationService.Translate(nameof(Translations.Generic_Delete)),
+                _translationService.Translate(nameof(Translations.Generic_Cancel)));
 
             if (!confirmDelete)
             {
@@ -281,11 +282,11 @@ namespace FENVOVEL.Services
             var isRename = oldName != null;
 
             var title = isRename
-                ? _translationService.Translate(ResourceKeys.Receipt_Dialog_Rename_Title)
-                : _translationService.Translate(ResourceKeys.Receipt_Dialog_Name_Title);
-            var message = _translationService.Translate(ResourceKeys.Receipt_Dialog_Name_Message);
-            var save = _translationService.Translate(ResourceKeys.Generic_Save);
-            var placeholder = _translationService.Translate(ResourceKeys.Receipt_Dialog_Name_Placeholder);
+                ? _translationService.Translate(nameof(Translations.Receipt_Dialog_Rename_Title))
+                : _translationService.Translate(nameof(Translations.Receipt_Dialog_Name_Title));
+            var message = _translationService.Translate(nameof(Translations.Receipt_Dialog_Name_Message));
+            var save = _translationService.Translate(nameof(Translations.Generic_Save));
+            var placeholder = _translationService.Translate(nameof(Translations.Receipt_Dialog_Name_Placeholder));
             var minLength = 1;
             var maxLength = 60;
             var promptResult = await MainThread.InvokeOnMainThreadAsync(() =>
@@ -305,32 +306,32 @@ namespace FENVOVEL.Services
                 stringBuilder.AppendLine(
                     string.Format(
                         _translationService.Translate(minLength == 1
-                            ? ResourceKeys.Receipt_Dialog_Invalid_MinLength_Singular
-                            : ResourceKeys.Receipt_Dialog_Invalid_MinLength_Plural), minLength));
+                            ? nameof(Translations.Receipt_Dialog_Invalid_MinLength_Singular)
+                            : nameof(Translations.Receipt_Dialog_Invalid_MinLength_Plural)), minLength));
             }
 
             if (input.Length > maxLength)
             {
                 stringBuilder.AppendLine(string.Format(
-                    _translationService.Translate(ResourceKeys.Receipt_Dialog_Invalid_MaxLength), maxLength));
+                    _translationService.Translate(nameof(Translations.Receipt_Dialog_Invalid_MaxLength)), maxLength));
             }
 
             if (!string.IsNullOrEmpty(input) && !IsAlphaNumericWithSpacesDashesParenthesis(input))
             {
-                stringBuilder.AppendLine(_translationService.Translate(ResourceKeys.Receipt_Dialog_Invalid_Characters));
+                stringBuilder.AppendLine(_translationService.Translate(nameof(Translations.Receipt_Dialog_Invalid_Characters)));
             }
 
             // The existence check runs only when the other checks passed, so the alert never
             // reports a duplicate for an invalid name.
             if (stringBuilder.Length == 0 && File.Exists(Path.Combine(_receiptPath, input + FileTypeToExtension(fileType))))
             {
-                stringBuilder.AppendLine(_translationService.Translate(ResourceKeys.Receipt_Dialog_Name_Exists));
+                stringBuilder.AppendLine(_translationService.Translate(nameof(Translations.Receipt_Dialog_Name_Exists)));
             }
 
             if (stringBuilder.Length > 0)
             {
                 await _dialogService.AlertAsync(stringBuilder.ToString(),
-                    _translationService.Translate(ResourceKeys.Generic_Notification), null, true);
+                    _translationService.Translate(nameof(Translations.Generic_Notification)), null, true);
                 // Re-prompts with what the user typed so they can correct it; each round adds one
                 // recursion level until the input is accepted or cancelled.
                 return await InputFileNameAsync(fileType, promptResult.result, oldName);
@@ -348,7 +349,7 @@ namespace FENVOVEL.Services
             var fileName = string.Empty;
 
             var fileNameStartWithTemplate =
-                _translationService.Translate(ResourceKeys.Receipt_New_File_Name_Template);
+                _translationService.Translate(nameof(Translations.Receipt_New_File_Name_Template));
 
             try
             {

@@ -4,6 +4,7 @@ using BraroNix.Logging;
 using FENVOVEL.Models.Database;
 using FENVOVEL.Models.Enums;
 using FENVOVEL.Services.Interfaces;
+using CommunityToolkit.Mvvm.Messaging;
 
 namespace FENVOVEL.Services
 {
@@ -215,7 +216,7 @@ namespace FENVOVEL.Services
             }
 
             // Sent after resources are swapped so receivers see the new theme.
-            MessagingCenter.Send("Setting", "ThemeChanged");
+            WeakReferenceMessenger.Default.Send("Setting", "ThemeChanged");
         }
 
         /// <summary>

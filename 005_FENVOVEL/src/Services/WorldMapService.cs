@@ -9,6 +9,7 @@ using BraroNix.Logging;
 using System.IO;
 using System.Net.Http;
 using System.Threading.Tasks;
+using BraroNix.Extensions;
 
 namespace FENVOVEL.Services;
 

@@ -40,7 +40,7 @@ public static class Extensions
     public static string AddTrait(this string value, string translationId = null)
     {
         // Traits are added only on iOS. On other platforms the text is returned unchanged.
-        if (SystemInfo.Platform is not BraroNix.SystemInfo.Platform.iOS) return value;
+        if (SystemInfo.Platform is not BraroNix.SystemInfo.Platform.IOS) return value;
         translationId = !string.IsNullOrWhiteSpace(translationId) ? translationId : "Trait_Button";
 
         // Translations are cached for each id. TryAdd keeps the first value if two threads race,

@@ -55,7 +55,7 @@ public class CarouselContentBlockDetailViewModel : ContentBlockDetailViewModel
             }
             catch (Exception exception)
             {
-                Logging.Log(LogLevel.Warn, $"{exception.GetType()} - {exception.Message}");
+                Logging.Log(LogLevel.Warning, $"{exception.GetType()} - {exception.Message}");
                 AnalyticsService.TrackHandledException(exception);
             }
         });

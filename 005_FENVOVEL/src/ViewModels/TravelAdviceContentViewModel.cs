@@ -69,7 +69,7 @@ public class TravelAdviceContentViewModel : BindableObject
         {
             Title = _translationService.Translate("CountryDetail_BZ_List_Title"),
             Content = _country.BzContent,
-            ContentBlockListType = ContentBlockListType.Welnebex
+            ContentBlockListType = ContentBlockListType.Buza
         };
 
         await _navigationService.NavigateAsync<ContentBlockListViewModel, ContentBlockListViewModelParameters>(contentBlockListParameters);

@@ -1,7 +1,7 @@
 using System;
 using System.Globalization;
 using FENVOVEL.Utils.Helpers;
-using Xamarin.Forms;
+using Microsoft.Maui.Controls;
 using static FENVOVEL.Resources.Translations;
 
 namespace FENVOVEL.Utils.Converters

@@ -1,7 +1,7 @@
 using System;
 using System.Globalization;
 using System.IO;
-using Xamarin.Forms;
+using Microsoft.Maui.Controls;
 
 namespace FENVOVEL.Utils.Converters
 {

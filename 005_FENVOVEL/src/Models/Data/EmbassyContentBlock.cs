@@ -7,4 +7,7 @@ namespace FENVOVEL.Models.Data;
 /// </summary>
 public class EmbassyContentBlock : ContentBlock
 {
+    public IList<Embassy> EmbassyContent { get; set; }
+
+    public IList<object> Content { get; set; }
 }

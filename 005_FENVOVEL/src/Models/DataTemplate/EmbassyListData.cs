@@ -10,4 +10,5 @@ public class EmbassyListData : IDataTemplate
     public string Title { get; set; }
     public string ShareUrl { get; set; }
     public ObservableCollection<object> Content { get; set; } = new ();
+    public CarouselViewData CarouselViewData { get; set; }
 }

@@ -59,7 +59,7 @@ public class MockingJsonDataService : IDataService
 
         var dataResult = new DataResult<T>
         {
-            DataResultOrigin = hasFallbackData ? DataResultOrigin.Fallback : DataResultOrigin.Unknown,
+            DataResultOrigin = hasFallbackData ? DataResultOrigin.Cache : DataResultOrigin.None,
             IsDataAvailable = hasFallbackData,
             Result = fallbackData
         };

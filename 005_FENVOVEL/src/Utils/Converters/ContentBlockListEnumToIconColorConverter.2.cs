@@ -18,8 +18,6 @@ namespace FENVOVEL.Utils.Converters
             {
                 case ContentBlockListType.Douane: 
                     return theme == "Light" ? ((BaseTheme)App.LightTheme).ListIconDouaneColor : ((BaseTheme)App.DarkTheme).ListIconDouaneColor;
-                case ContentBlockListType.Ambassade:
-                // Ambassade and Buza share the same icon colour.
                 case ContentBlockListType.Buza: 
                     return theme == "Light" ? ((BaseTheme)App.LightTheme).ListIconBzColor : ((BaseTheme)App.DarkTheme).ListIconBzColor;
                 default:

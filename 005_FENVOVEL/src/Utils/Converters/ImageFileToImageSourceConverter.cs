@@ -20,10 +20,9 @@ namespace FENVOVEL.Utils.Converters
                 if (string.IsNullOrWhiteSpace(filePath))
                     return null;
 
-                // Reads the whole file synchronously on each conversion and hands the bytes to the
-                // resolved LocalStorageProvider for caching.
-                var cachedImage = DIContainer.Resolve<LocalStorageProvider>()
-                                             .CacheImage(File.ReadAllBytes(filePath));
+                // Reads the whole file synchronously on each conversion.
+                var bytes = File.ReadAllBytes(filePath);
+                var cachedImage = ImageSource.FromStream(() => new MemoryStream(bytes));
 
                 return cachedImage;
             }

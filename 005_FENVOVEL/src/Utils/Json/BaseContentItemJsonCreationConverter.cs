@@ -72,7 +72,7 @@ namespace FENVOVEL.Utils.Json
                     // rest of the array can still be read.
                     Logging.Log(
                         logLevel: LogLevel.Error,
-                        message: "JSON Converter encountered IContentItem of unknown type!");
+                        logEntryLine: "JSON Converter encountered IContentItem of unknown type!");
                     return null;
             }
         }

@@ -71,7 +71,7 @@ public class ContentItemListJsonConverter : BaseContentItemJsonCreationConverter
                     Index = isOrderedList ? i+1 : 0,
                     IsFirstItem = i == 0,
                     IsLastItem = i + 1 == contentList.Items.Count,
-                    ContentListItemType = isOrderedList ? ContentListItemType.Ordered : ContentListItemType.Unordered
+                    ContentListItemType = isOrderedList ? ContentListItemType.OL : ContentListItemType.UL
                 });
             }
         }

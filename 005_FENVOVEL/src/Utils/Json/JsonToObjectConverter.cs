@@ -35,7 +35,7 @@ namespace FENVOVEL.Utils.Json
             catch (Exception e) {
                 Logging.Log(
                     LogLevel.Error,
-                    message: $"Failed loading embedded file {jsonFilename}, exception: {e.Message}"
+                    logEntryLine: $"Failed loading embedded file {jsonFilename}, exception: {e.Message}"
                 );
             }
 
@@ -47,7 +47,7 @@ namespace FENVOVEL.Utils.Json
                 catch (Exception e) {
                     Logging.Log(
                         LogLevel.Error,
-                        message: $"Failed deserializing {jsonFilename}, exception: {e.Message}"
+                        logEntryLine: $"Failed deserializing {jsonFilename}, exception: {e.Message}"
                     );
                 }
             }

@@ -12,6 +12,7 @@ using FENVOVEL.Utils;
 using FENVOVEL.ViewModels.Base;
 using FENVOVEL.ViewModels.Tab_More.Settings;
 using FENVOVEL.Services.Interfaces;
+using CommunityToolkit.Mvvm.Messaging;
 
 namespace FENVOVEL.ViewModels.Settings;
 
@@ -183,8 +184,8 @@ public class SettingsViewModel : BaseViewModel {
 
         // The sender argument is ignored. These subscriptions only re-raise the bound texts after
         // another screen changes the language or theme.
-        MessagingCenter.Subscribe<string>(this, "SettingsChanged", (sender) => OnPropertyChanged(nameof(CurrentPreferredLanguage)));
-        MessagingCenter.Subscribe<string>(this, "ThemeChanged", (sender) => OnPropertyChanged(nameof(ThemeSelectedText)));
+        WeakReferenceMessenger.Default.Register<string, string>(this, "SettingsChanged", (_, sender) => OnPropertyChanged(nameof(CurrentPreferredLanguage)));
+        WeakReferenceMessenger.Default.Register<string, string>(this, "ThemeChanged", (_, sender) => OnPropertyChanged(nameof(ThemeSelectedText)));
     }
 
     /// <summary>

@@ -5,6 +5,7 @@ using System.Windows.Input;
 using BraroNix.Forms.Command;
 using FENVOVEL.Services.Interfaces;
 using Microsoft.Maui.Controls;
+using CommunityToolkit.Mvvm.Messaging;
 
 namespace FENVOVEL.ViewModels.Tab_More.Settings
 {
@@ -41,7 +42,7 @@ namespace FENVOVEL.ViewModels.Tab_More.Settings
                     return;
                 // Sent with "Setting" as the sender and "SettingsChanged" as the message name;
                 // subscribers must match both.
-                MessagingCenter.Send("Setting", "SettingsChanged");
+                WeakReferenceMessenger.Default.Send("Setting", "SettingsChanged");
                 OnPropertyChanged();
             }
         }

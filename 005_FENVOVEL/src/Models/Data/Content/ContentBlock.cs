@@ -27,7 +27,7 @@ public class ContentBlock
                 case ContentBlockSource.CountryBz:
                 case ContentBlockSource.MoreBzContent:
                 case ContentBlockSource.Embassy:
-                    return ContentBlockListType.Welnebex;
+                    return ContentBlockListType.Buza;
                 case ContentBlockSource.EmergencyInfo:
                     return ContentBlockListType.Emergency;
                 case ContentBlockSource.CountryDouane:
