@@ -114,7 +114,7 @@ public static class AppSettingsConstants
     /// <summary>
     /// The password which is used for the BraroNix internal storage
     /// </summary>
-    public static ObfuscatedConst BraroNixInternalStoragePassword => new ObfuscatedConst(new byte[] { /* placeholder */ }, new byte[] { /* placeholder */ });
+    public static ObfuscatedConst BraroNixInternalStoragePassword => new ObfuscatedConst(new byte[32], new byte[20]);
 
     /// <summary>
     /// AppCenter Android id voor App Center Analytics

@@ -1,3 +1,4 @@
+using System.Reflection;
 using Microsoft.Maui.Controls.Internals;
 using FENVOVEL.Controls.DataTemplateSelectors;
 using FENVOVEL.Elements;
@@ -26,13 +27,14 @@ namespace FENVOVEL.Resources.Styles
         {
             var assembly = typeof(MyStyles).Assembly;
 
-            static Uri ToSourceUri(string path) => new Uri($"/{path};assembly=FENVOVEL.MAUI", UriKind.RelativeOrAbsolute);
+            // The dictionary that MAUI compiled from the XAML file at this path of the assembly.
+            ResourceDictionary Load(string path) => (ResourceDictionary)Activator.CreateInstance(assembly.GetCustomAttributes<XamlResourceIdAttribute>().First(x => x.Path == path).Type)!;
 
             object StaticResource(string key) =>
                 TryGetValue(key, out var value) ? value : Application.Current!.Resources[key];
 
             const string baseStylesPath = "Resources/Styles/Base/BaseStyles.xaml";
-            SetAndLoadSource(ToSourceUri(baseStylesPath), baseStylesPath, assembly, null!);
+            MergedDictionaries.Add(Load(baseStylesPath));
 
             Add("LegendControlGrid", new OnPlatform<int>
             {
@@ -236,8 +238,7 @@ namespace FENVOVEL.Resources.Styles
             foreach (var templateName in templateNames)
             {
                 var templatePath = $"Controls/DataTemplateSelectors/DataTemplates/{templateName}.xaml";
-                var templateDictionary = new ResourceDictionary();
-                templateDictionary.SetAndLoadSource(ToSourceUri(templatePath), templatePath, assembly, null!);
+                var templateDictionary = Load(templatePath);
                 Add(templateDictionary);
             }
 
