@@ -3,9 +3,10 @@ using Microsoft.Extensions.DependencyInjection;
 using FENVOVEL.Models;
 using FENVOVEL.Services.Interfaces;
 using FENVOVEL.ViewModels;
-using Syncfusion.ListView.XForms;
-using Xamarin.Forms;
-using Xamarin.Forms.Xaml;
+using Syncfusion.Maui.ListView;
+using ItemTappedEventArgs = Syncfusion.Maui.ListView.ItemTappedEventArgs;
+using Microsoft.Maui.Controls;
+using Microsoft.Maui.Controls.Xaml;
 
 namespace FENVOVEL.Pages
 {

@@ -45,6 +45,9 @@ namespace FENVOVEL.Elements
                 defaultValue: Colors.Transparent,
                 defaultBindingMode: BindingMode.TwoWay,
                 propertyChanged: TextViewBackgroundChanged);
+
+        public static readonly BindableProperty IsAvailableForAccessibilityProperty =
+            BindableProperty.CreateAttached("IsAvailableForAccessibility", typeof(bool), typeof(CustomSearchBar), true, BindingMode.OneWay, propertyChanged: null);
         #endregion
 
         #region -- Public Properties --
@@ -59,6 +62,12 @@ namespace FENVOVEL.Elements
         {
             get => (Color)GetValue(TextViewBackgroundColorProperty);
             set => SetValue(TextViewBackgroundColorProperty, value);
+        }
+
+        public bool IsAvailableForAccessibility
+        {
+            get => (bool)GetValue(IsAvailableForAccessibilityProperty);
+            set => SetValue(IsAvailableForAccessibilityProperty, value);
         }
 
         #endregion
