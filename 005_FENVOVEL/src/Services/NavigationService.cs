@@ -15,6 +15,7 @@ using Microsoft.Maui.Controls.PlatformConfiguration;
 using Microsoft.Maui.Controls.PlatformConfiguration.iOSSpecific;
 using FENVOVEL.Elements;
 using FENVOVEL.Models.Enums;
+using FENVOVEL.Pages;
 using FENVOVEL.Resources.Styles;
 using FENVOVEL.Services.Interfaces;
 using FENVOVEL.Utils;
@@ -38,6 +39,11 @@ namespace FENVOVEL.Services
         {
             _translationService = translationService;
             _iA11YService = iA11YService;
+
+            ViewModelMatchingOverride = new Dictionary<Type, Type>
+            {
+                { typeof(DouaneAdviceViewModel), typeof(TravelAdvicePage) }
+            };
         }
 
         /// <summary>

@@ -41,10 +41,10 @@ public class MainTabbedViewModel : BaseViewModel
     {
         // Tabs are added in call order, so this sequence fixes the tab order; each await finishes
         // one tab before the next starts.
-        await NavigationService.NavigateAsync<HomeViewModel>(NavigationType.LazyTabSet, animated: true, tabTitle: Translate(nameof(Translations.Home_TabTitle)), tabIcon: @"icon_landen.png");
-        await NavigationService.NavigateAsync<EmergencyInfoViewModel>(NavigationType.LazyTabSet, animated: true, tabTitle: Translate(nameof(Translations.EmergencyInfo_TabTitle)), tabIcon: @"icon_hulp.png");
-        await NavigationService.NavigateAsync<ReceiptsViewModel>(NavigationType.LazyTabSet, animated: true, tabTitle: Translate(nameof(Translations.Receipts_TabTitle)), tabIcon: @"icon_aankoop.png");
-        await NavigationService.NavigateAsync<ConversionViewModel>(NavigationType.LazyTabSet, animated: true, tabTitle: Translate(nameof(Translations.Conversion_TabTitle)), tabIcon: @"icon_omrekenen.png");
-        await NavigationService.NavigateAsync<MoreViewModel>(NavigationType.LazyTabSet, animated: true, tabTitle: Translate(nameof(Translations.More_TabTitle)), tabIcon: @"icon_meer.png");
+        await NavigationService.NavigateAsync<HomeViewModel>(NavigationType.LazyTabSet, wrapInNavigationPage: true, animated: true, tabTitle: Translate(nameof(Translations.Home_TabTitle)), tabIcon: @"icon_landen.png");
+        await NavigationService.NavigateAsync<EmergencyInfoViewModel>(NavigationType.LazyTabSet, wrapInNavigationPage: true, animated: true, tabTitle: Translate(nameof(Translations.EmergencyInfo_TabTitle)), tabIcon: @"icon_hulp.png");
+        await NavigationService.NavigateAsync<ReceiptsViewModel>(NavigationType.LazyTabSet, wrapInNavigationPage: true, animated: true, tabTitle: Translate(nameof(Translations.Receipts_TabTitle)), tabIcon: @"icon_aankoop.png");
+        await NavigationService.NavigateAsync<ConversionViewModel>(NavigationType.LazyTabSet, wrapInNavigationPage: true, animated: true, tabTitle: Translate(nameof(Translations.Conversion_TabTitle)), tabIcon: @"icon_omrekenen.png");
+        await NavigationService.NavigateAsync<MoreViewModel>(NavigationType.LazyTabSet, wrapInNavigationPage: true, animated: true, tabTitle: Translate(nameof(Translations.More_TabTitle)), tabIcon: @"icon_meer.png");
     }
 }
