@@ -1,7 +1,9 @@
-// Stand-in for the phone's screen: renders the current page as text (title, tabs, label and button
-// texts, switches, inputs, and the items of lists through their templates), with the visible modal
-// page or popup on top.
+// Stand-in for the phone's screen and touch: renders the current page as text (title, tabs, label
+// and button texts, switches, inputs, and the items of lists through their templates), with the
+// visible modal page or popup on top, and lets the run tap, type and toggle what is shown.
 using System.Collections;
+using System.Reflection;
+using System.Runtime.CompilerServices;
 using System.Text;
 using System.Text.RegularExpressions;
 
@@ -9,6 +11,9 @@ namespace FENVOVEL.Host;
 
 public partial class AppHost
 {
+    /// <summary>The list item views the screen has realized, kept as long as their list shows the item.</summary>
+    private static readonly ConditionalWeakTable<Element, Dictionary<object, View>> RealizedItems = new();
+
     /// <summary>The page the user sees: the top modal page, else the current tab's current page.</summary>
     public Page CurrentPage => MainLoop.Invoke(() => Visible(Window.Navigation.ModalStack.LastOrDefault() ?? Window.Page));
 
@@ -24,116 +29,179 @@ public partial class AppHost
     public string Screen() => MainLoop.Invoke(() =>
     {
         var text = new StringBuilder();
-        var root = Window.Page;
-        if (Visible(root) is { } current && root is TabbedPage tabs || root is NavigationPage { CurrentPage: TabbedPage })
+        if (Window.Page is TabbedPage tabbed)
         {
-            var tabbed = root as TabbedPage ?? (TabbedPage)((NavigationPage)root).CurrentPage;
             text.AppendLine("Tabs: " + string.Join(" | ", tabbed.Children.Select(x => x == tabbed.CurrentPage ? $"[{x.Title}]" : x.Title)));
         }
-        RenderPage(Visible(root), text);
-        foreach (var modal in Window.Navigation.ModalStack)
+        foreach (var page in new[] { Window.Page }.Concat(Window.Navigation.ModalStack).Select(Visible))
         {
-            text.AppendLine("--- on top:");
-            RenderPage(Visible(modal), text);
+            text.AppendLine($"== {page.GetType().Name}{(string.IsNullOrEmpty(page.Title) ? "" : $": {page.Title}")}");
+            Render(page, text, 1);
         }
         return text.ToString();
     });
 
-    private static void RenderPage(Page page, StringBuilder text)
+    /// <summary>The text an element shows, or null.</summary>
+    private static string TextOf(Element element) => element switch
     {
-        if (page == null)
-        {
-            return;
-        }
-        text.AppendLine($"== {page.GetType().Name}{(string.IsNullOrEmpty(page.Title) ? "" : $": {page.Title}")}");
-        Render(page, text, 1);
-    }
+        Label label => label.TextType == TextType.Html ? StripHtml(label.Text) : (label.FormattedText?.ToString() ?? label.Text)?.Trim(),
+        Button button => $"[{button.Text}]",
+        Switch toggle => $"({(toggle.IsToggled ? "on" : "off")})",
+        InputView input => $"<{(string.IsNullOrEmpty(input.Text) ? (input as Entry)?.Placeholder ?? (input as SearchBar)?.Placeholder ?? (input as Editor)?.Placeholder : input.Text)}>",
+        WebView web => web.Source is HtmlWebViewSource html ? StripHtml(html.Html) : (web.Source as UrlWebViewSource)?.Url,
+        _ => null
+    };
 
-    /// <summary>Renders the element and what it shows, indented by depth.</summary>
-    public static void Render(Element element, StringBuilder text, int depth)
+    private static void Render(Element element, StringBuilder text, int depth)
     {
-        if (element is VisualElement { IsVisible: false })
+        var shown = TextOf(element);
+        if (!string.IsNullOrWhiteSpace(shown))
         {
-            return;
+            text.AppendLine(new string(' ', depth * 2) + shown);
         }
-        var indent = new string(' ', depth * 2);
-        switch (element)
-        {
-            case Label label:
-                var labelText = label.FormattedText?.ToString() ?? label.Text;
-                if (!string.IsNullOrWhiteSpace(labelText))
-                {
-                    text.AppendLine(indent + (label.TextType == TextType.Html ? StripHtml(labelText) : labelText.Trim()));
-                }
-                return;
-            case Button button:
-                text.AppendLine($"{indent}[{button.Text}]");
-                return;
-            case Switch toggle:
-                text.AppendLine($"{indent}({(toggle.IsToggled ? "on" : "off")})");
-                return;
-            case InputView input:
-                var placeholder = (input as Entry)?.Placeholder ?? (input as SearchBar)?.Placeholder ?? (input as Editor)?.Placeholder;
-                text.AppendLine($"{indent}<{(string.IsNullOrEmpty(input.Text) ? placeholder : input.Text)}>");
-                return;
-            case WebView web:
-                var source = web.Source is HtmlWebViewSource html ? StripHtml(html.Html) : (web.Source as UrlWebViewSource)?.Url;
-                if (!string.IsNullOrWhiteSpace(source))
-                {
-                    text.AppendLine(indent + source);
-                }
-                return;
-            case CarouselView carousel:
-                RenderItems(carousel.ItemsSource?.Cast<object>().Skip(carousel.Position).Take(1), carousel.ItemTemplate, carousel, text, depth);
-                return;
-            case ItemsView items:
-                RenderItems(items.ItemsSource, items.ItemTemplate, items, text, depth);
-                if (items.ItemsSource?.Cast<object>().Any() != true && items.EmptyView is { } empty)
-                {
-                    if (empty is Element emptyView) Render(emptyView, text, depth + 1);
-                    else text.AppendLine($"{indent}  {empty}");
-                }
-                return;
-            case ListView list:
-                RenderItems(list.ItemsSource, list.ItemTemplate, list, text, depth);
-                return;
-        }
-        var layoutTemplate = element is BindableObject bindable ? BindableLayout.GetItemTemplate(bindable) ?? BindableLayout.GetItemTemplateSelector(bindable) : null;
-        foreach (var child in ((IVisualTreeElement)element).GetVisualChildren().OfType<Element>())
+        foreach (var child in Children(element))
         {
             Render(child, text, depth + 1);
         }
-        if (layoutTemplate == null)
-        {
-            // A list that builds its own item views (e.g. SfListView) shows them through its children.
-            var itemViews = element.GetType().GetProperty("ItemViews")?.GetValue(element) as IEnumerable;
-            foreach (var view in itemViews?.OfType<Element>() ?? [])
-            {
-                Render(view, text, depth + 1);
-            }
-        }
     }
 
-    private static void RenderItems(IEnumerable items, DataTemplate template, BindableObject container, StringBuilder text, int depth)
+    /// <summary>What the element shows inside it: its visible children, and a list's items through its templates.</summary>
+    private static IEnumerable<Element> Children(Element element)
     {
-        foreach (var item in items?.Cast<object>() ?? [])
+        if (element is VisualElement { IsVisible: false } or Label or Button or Switch or InputView or WebView)
         {
-            var itemTemplate = template is DataTemplateSelector selector ? selector.SelectTemplate(item, container) : template;
-            var content = itemTemplate?.CreateContent();
-            var view = content is ViewCell cell ? cell.View : content as View;
-            if (view == null)
-            {
-                text.AppendLine($"{new string(' ', (depth + 1) * 2)}{item}");
-                continue;
-            }
-            view.BindingContext = item;
-            if (container is Element parent)
-            {
-                // Bindings to the list (x:Reference, RelativeSource) resolve as they would on screen.
-                view.Parent = parent;
-            }
-            Render(view, text, depth + 1);
+            return [];
         }
+        switch (element)
+        {
+            case CarouselView carousel:
+                return Realize(carousel, carousel.ItemsSource?.Cast<object>().Skip(carousel.Position).Take(1), carousel.ItemTemplate);
+            case ItemsView items:
+                var itemViews = Realize(items, items.ItemsSource?.Cast<object>(), items.ItemTemplate);
+                return itemViews.Any() || items.EmptyView is not Element empty ? itemViews : [empty];
+            case ListView list:
+                return Realize(list, list.ItemsSource?.Cast<object>(), list.ItemTemplate);
+        }
+        var children = ((IVisualTreeElement)element).GetVisualChildren().OfType<Element>();
+        // A list that builds its own item views (SfListView) shows them as its items.
+        return element.GetType().GetProperty("ItemViews")?.GetValue(element) is IEnumerable ownItems
+            ? children.Concat(ownItems.OfType<Element>())
+            : children;
+    }
+
+    private static List<Element> Realize(Element list, IEnumerable<object> items, DataTemplate template)
+    {
+        var realized = RealizedItems.GetOrCreateValue(list);
+        var views = new List<Element>();
+        foreach (var item in items ?? [])
+        {
+            if (!realized.TryGetValue(item, out var view))
+            {
+                var itemTemplate = template is DataTemplateSelector selector ? selector.SelectTemplate(item, list) : template;
+                var content = itemTemplate?.CreateContent();
+                view = content is ViewCell cell ? cell.View : content as View ?? new Label { Text = item?.ToString() };
+                view.BindingContext = item;
+                // Bindings to the list (x:Reference, RelativeSource) resolve as they would on screen.
+                view.Parent = list;
+                realized[item] = view;
+            }
+            views.Add(view);
+        }
+        return views;
+    }
+
+    /// <summary>The visible elements of the screen (top modal first), depth first.</summary>
+    private IEnumerable<Element> VisibleElements()
+    {
+        IEnumerable<Element> Walk(Element element) => new[] { element }.Concat(Children(element).SelectMany(Walk));
+        var top = Window.Navigation.ModalStack.LastOrDefault() ?? Window.Page;
+        return Walk(Visible(top));
+    }
+
+    /// <summary>
+    /// Taps what shows the text (a button, or the nearest tappable view around a label or image), as
+    /// a finger would. Throws when nothing on the screen shows it.
+    /// </summary>
+    public void Tap(string shownText, int occurrence = 0)
+    {
+        MainLoop.Invoke(() =>
+        {
+            var target = VisibleElements().Where(x => TextOf(x)?.Contains(shownText, StringComparison.OrdinalIgnoreCase) == true).ElementAtOrDefault(occurrence)
+                ?? throw new InvalidOperationException($"Nothing on the screen shows '{shownText}':\n{Screen()}");
+            Tap(target);
+        });
+        Settle();
+    }
+
+    private static void Tap(Element target)
+    {
+        for (var element = target; element != null; element = element.Parent)
+        {
+            if (element is Button button)
+            {
+                ((IButtonController)button).SendClicked();
+                return;
+            }
+            if (element is View view && view.GestureRecognizers.OfType<TapGestureRecognizer>().FirstOrDefault() is { } tap)
+            {
+                typeof(TapGestureRecognizer).GetMethod("SendTapped", BindingFlags.Instance | BindingFlags.NonPublic)!
+                    .Invoke(tap, [view, null]);
+                return;
+            }
+            if (element.Parent?.GetType().GetMethod("TapItem") is { } tapItem && element.Parent.GetType().GetProperty("ItemViews")?.GetValue(element.Parent) is IList ownItems && ownItems.Contains(element))
+            {
+                tapItem.Invoke(element.Parent, [ownItems.IndexOf(element)]);
+                return;
+            }
+            if (element.Parent is SelectableItemsView { SelectionMode: not SelectionMode.None } list && element.BindingContext is { } item && element is View)
+            {
+                list.SelectedItem = item;
+                return;
+            }
+        }
+        throw new InvalidOperationException($"'{TextOf(target)}' is not tappable");
+    }
+
+    /// <summary>Types the text into the input that shows the placeholder (or current text).</summary>
+    public void Type(string shownText, string text)
+    {
+        MainLoop.Invoke(() => ((InputView)VisibleElements().First(x => x is InputView && TextOf(x).Contains(shownText, StringComparison.OrdinalIgnoreCase))).Text = text);
+        Settle();
+    }
+
+    /// <summary>Toggles the switch at the position among the screen's switches.</summary>
+    public void Toggle(int index = 0)
+    {
+        MainLoop.Invoke(() => VisibleElements().OfType<Switch>().ElementAt(index).IsToggled ^= true);
+        Settle();
+    }
+
+    /// <summary>Goes back, as the system back button does: closes the top modal page, else pops the current tab's stack.</summary>
+    public void Back()
+    {
+        MainLoop.InvokeAsync(async () =>
+        {
+            if (Window.Navigation.ModalStack.Count > 0)
+            {
+                await Window.Navigation.PopModalAsync();
+            }
+            else if ((Window.Page as TabbedPage)?.CurrentPage is NavigationPage navigation && navigation.Navigation.NavigationStack.Count > 1)
+            {
+                await navigation.PopAsync();
+            }
+        });
+        Settle();
+    }
+
+    /// <summary>Selects the tab with the title.</summary>
+    public void SelectTab(string title)
+    {
+        MainLoop.Invoke(() =>
+        {
+            var tabbed = (TabbedPage)Window.Page;
+            tabbed.CurrentPage = tabbed.Children.First(x => x.Title == title);
+        });
+        Settle();
     }
 
     private static string StripHtml(string html) =>
