@@ -54,6 +54,10 @@ public partial class AppHost
 
     private static void Render(Element element, StringBuilder text, int depth)
     {
+        if (element is VisualElement { IsVisible: false })
+        {
+            return;
+        }
         var shown = TextOf(element);
         if (!string.IsNullOrWhiteSpace(shown))
         {

@@ -36,6 +36,11 @@ public class GenericDataTemplateSelector : DataTemplateSelector
     public DataTemplate ContentBlockTemplate { get; set; }
     public DataTemplate WorldMapButtonTemplate { get; set; }
     public DataTemplate EmbassyListTemplate { get; set; }
+    public DataTemplate BzCountryContentBlockTemplate { get; set; }
+    public DataTemplate DouaneCountryContentBlockTemplate { get; set; }
+    public DataTemplate ContentBlockCarouselTemplate { get; set; }
+    public DataTemplate InformationServiceTemplate { get; set; }
+    public DataTemplate CarouselViewTemplate { get; set; }
 
     #endregion
 
@@ -59,6 +64,11 @@ public class GenericDataTemplateSelector : DataTemplateSelector
 
             // Country Details
             CountryDetailsBlockData => CountryDetailsBlockTemplate,
+            BzContentBlockData => BzCountryContentBlockTemplate,
+            DouaneContentBlockData => DouaneCountryContentBlockTemplate,
+            ContentBlockCarouselData => ContentBlockCarouselTemplate,
+            InformationServiceData => InformationServiceTemplate,
+            CarouselViewData => CarouselViewTemplate,
 
             // Douane Bar
             DouaneBarData => DouaneBarTemplate,

@@ -232,7 +232,12 @@ namespace FENVOVEL.Resources.Styles
                 "ContentSpacerTemplate",
                 "ContentBlockTemplate",
                 "WorldMapButtonTemplate",
-                "EmbassyListTemplate"
+                "EmbassyListTemplate",
+                "BzCountryContentBlockTemplate",
+                "DouaneCountryContentBlockTemplate",
+                "ContentBlockCarouselTemplate",
+                "InformationServiceTemplate",
+                "CarouselViewTemplate"
             };
 
             foreach (var templateName in templateNames)
@@ -266,7 +271,12 @@ namespace FENVOVEL.Resources.Styles
                 ContentSpacerTemplate = (DataTemplate)StaticResource("ContentSpacerTemplate"),
                 ContentBlockTemplate = (DataTemplate)StaticResource("ContentBlockTemplate"),
                 WorldMapButtonTemplate = (DataTemplate)StaticResource("WorldMapButtonTemplate"),
-                EmbassyListTemplate = (DataTemplate)StaticResource("EmbassyListTemplate")
+                EmbassyListTemplate = (DataTemplate)StaticResource("EmbassyListTemplate"),
+                BzCountryContentBlockTemplate = (DataTemplate)StaticResource("BzCountryContentBlockTemplate"),
+                DouaneCountryContentBlockTemplate = (DataTemplate)StaticResource("DouaneCountryContentBlockTemplate"),
+                ContentBlockCarouselTemplate = (DataTemplate)StaticResource("ContentBlockCarouselTemplate"),
+                InformationServiceTemplate = (DataTemplate)StaticResource("InformationServiceTemplate"),
+                CarouselViewTemplate = (DataTemplate)StaticResource("CarouselViewTemplate")
             });
         }
     }
