@@ -35,11 +35,15 @@ public partial class AppHost
         }
         foreach (var page in new[] { Window.Page }.Concat(Window.Navigation.ModalStack).Select(Visible))
         {
-            text.AppendLine($"== {page.GetType().Name}{(string.IsNullOrEmpty(page.Title) ? "" : $": {page.Title}")}");
+            text.AppendLine($"== {page.GetType().Name}{(string.IsNullOrEmpty(page.Title) ? "" : $": {page.Title}")}" +
+                string.Concat(page.ToolbarItems.Select(x => $" [{ToolbarText(x)}]")));
             Render(page, text, 1);
         }
         return text.ToString();
     });
+
+    private static string ToolbarText(ToolbarItem item) =>
+        item.Text ?? SemanticProperties.GetDescription(item) ?? AutomationProperties.GetName(item) ?? (item.IconImageSource as FileImageSource)?.File;
 
     /// <summary>The text an element shows, or null.</summary>
     private static string TextOf(Element element) => element switch
@@ -130,7 +134,15 @@ public partial class AppHost
     {
         MainLoop.Invoke(() =>
         {
-            var target = VisibleElements().Where(x => TextOf(x)?.Contains(shownText, StringComparison.OrdinalIgnoreCase) == true).ElementAtOrDefault(occurrence)
+            var page = Visible(Window.Navigation.ModalStack.LastOrDefault() ?? Window.Page);
+            if (page.ToolbarItems.FirstOrDefault(x => ToolbarText(x) == shownText) is { } toolbarItem)
+            {
+                ((IMenuItemController)toolbarItem).Activate();
+                return;
+            }
+            var shown = VisibleElements().Where(x => TextOf(x)?.Contains(shownText, StringComparison.OrdinalIgnoreCase) == true).ToList();
+            // What shows exactly that text comes before what only contains it.
+            var target = shown.Where(x => string.Equals(TextOf(x), shownText, StringComparison.OrdinalIgnoreCase)).Concat(shown).Distinct().ElementAtOrDefault(occurrence)
                 ?? throw new InvalidOperationException($"Nothing on the screen shows '{shownText}':\n{Screen()}");
             Tap(target);
         });
