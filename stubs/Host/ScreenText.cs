@@ -45,8 +45,10 @@ public partial class AppHost
     private static string ToolbarText(ToolbarItem item) =>
         item.Text ?? SemanticProperties.GetDescription(item) ?? AutomationProperties.GetName(item) ?? (item.IconImageSource as FileImageSource)?.File;
 
-    /// <summary>The text an element shows, or null.</summary>
-    private static string TextOf(Element element) => element switch
+    /// <summary>The text an element shows, or null; soft hyphens show only where a line breaks, so not here.</summary>
+    private static string TextOf(Element element) => ShownText(element)?.Replace("\u00AD", "");
+
+    private static string ShownText(Element element) => element switch
     {
         Label label => label.TextType == TextType.Html ? StripHtml(label.Text) : (label.FormattedText?.ToString() ?? label.Text)?.Trim(),
         Button button => $"[{button.Text}]",
@@ -82,8 +84,6 @@ public partial class AppHost
         }
         switch (element)
         {
-            case CarouselView carousel:
-                return Realize(carousel, carousel.ItemsSource?.Cast<object>().Skip(carousel.Position).Take(1), carousel.ItemTemplate);
             case ItemsView items:
                 var itemViews = Realize(items, items.ItemsSource?.Cast<object>(), items.ItemTemplate);
                 return itemViews.Any() || items.EmptyView is not Element empty ? itemViews : [empty];
