@@ -1,5 +1,7 @@
-// Stand-in for the NuGet package CommunityToolkit.Maui: Popup, a view shown modally over a page
-// (see PopupExtensions.ShowPopup/ShowPopupAsync) and closed with an optional result.
+// Stand-in for the NuGet package CommunityToolkit.Maui: Popup, a view shown over a page in a layer of
+// its own, as a platform dialog is (see PopupExtensions.ShowPopup/ShowPopupAsync: it does not enter the
+// page's navigation stacks), and closed with an optional result.
+using System.Collections.ObjectModel;
 using Microsoft.Maui.Controls;
 using Microsoft.Maui.Graphics;
 
@@ -7,6 +9,9 @@ namespace CommunityToolkit.Maui.Views;
 
 public class Popup : ContentView
 {
+    private static readonly List<Popup> _shown = new();
+    private TaskCompletionSource<object> _result;
+
     public static readonly BindableProperty SizeProperty =
         BindableProperty.Create(nameof(Size), typeof(Size), typeof(Popup), Size.Zero);
 
@@ -16,6 +21,9 @@ public class Popup : ContentView
     public static readonly BindableProperty CanBeDismissedByTappingOutsideOfPopupProperty =
         BindableProperty.Create(nameof(CanBeDismissedByTappingOutsideOfPopup), typeof(bool), typeof(Popup), true);
 
+    /// <summary>The popups on screen, the top one last.</summary>
+    public static IReadOnlyList<Popup> Shown => new ReadOnlyCollection<Popup>(_shown.ToList());
+
     /// <summary>Requested size of the popup; Size.Zero means "as large as its content".</summary>
     public Size Size
     {
@@ -23,7 +31,7 @@ public class Popup : ContentView
         set => SetValue(SizeProperty, value);
     }
 
-    /// <summary>Background colour of the popup's frame.</summary>
+    /// <summary>Background colour of the popup.</summary>
     public Color Color
     {
         get => (Color)GetValue(ColorProperty);
@@ -40,21 +48,35 @@ public class Popup : ContentView
     /// <summary>Raised once the popup is on screen.</summary>
     public event EventHandler Opened;
 
-    /// <summary>The page that shows this popup while it is open; null when it is not shown.</summary>
-    public PopupPage Host { get; internal set; }
-
     /// <summary>Closes the popup; the task of ShowPopupAsync completes with <paramref name="result"/>.</summary>
     public void Close(object result = null) => _ = CloseAsync(result);
 
-    /// <summary>Closes the popup and completes once it is off screen. Does nothing when it is not shown.</summary>
+    /// <summary>Closes the popup. Does nothing when it is not shown.</summary>
     public Task CloseAsync(object result = null)
     {
-        var host = Host;
-        if (host == null)
-            return Task.CompletedTask;
-        Host = null;
-        return host.CloseAsync(result);
+        if (_shown.Remove(this))
+        {
+            _result.TrySetResult(result);
+        }
+        return Task.CompletedTask;
     }
 
-    internal void RaiseOpened() => Opened?.Invoke(this, EventArgs.Empty);
+    /// <summary>A tap beside the popup or the back button: closes it with a null result when it allows that.</summary>
+    public void DismissFromOutside()
+    {
+        if (CanBeDismissedByTappingOutsideOfPopup)
+            Close();
+    }
+
+    internal Task<object> Show(Page page)
+    {
+        if (_shown.Contains(this))
+            throw new InvalidOperationException("This popup is already shown.");
+        // Resources and the inherited binding context come from the page it is shown over.
+        Parent = page;
+        _result = new TaskCompletionSource<object>();
+        _shown.Add(this);
+        Opened?.Invoke(this, EventArgs.Empty);
+        return _result.Task;
+    }
 }

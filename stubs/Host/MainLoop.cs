@@ -29,14 +29,27 @@ public sealed class MainLoop : SynchronizationContext, IDispatcher, IDispatcherP
     public bool Dispatch(Action action)
     {
         Interlocked.Increment(ref _pending);
-        _queue.Add(action);
-        return true;
+        // Once the app is gone, late work (a finishing download, a timer) is dropped.
+        try
+        {
+            _queue.Add(action);
+            return true;
+        }
+        catch (InvalidOperationException)
+        {
+            Interlocked.Decrement(ref _pending);
+            return false;
+        }
     }
 
     public bool DispatchDelayed(TimeSpan delay, Action action)
     {
         Interlocked.Increment(ref _pending);
-        Task.Delay(delay).ContinueWith(_ => { _queue.Add(action); });
+        Task.Delay(delay).ContinueWith(_ =>
+        {
+            Interlocked.Decrement(ref _pending);
+            Dispatch(action);
+        });
         return true;
     }
 

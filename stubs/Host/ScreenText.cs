@@ -39,6 +39,11 @@ public partial class AppHost
                 string.Concat(page.ToolbarItems.Select(x => $" [{ToolbarText(x)}]")));
             Render(page, text, 1);
         }
+        foreach (var popup in Popups)
+        {
+            text.AppendLine($"== popup {popup.GetType().Name}");
+            Render(popup, text, 1);
+        }
         return text.ToString();
     });
 
@@ -93,7 +98,7 @@ public partial class AppHost
         var children = ((IVisualTreeElement)element).GetVisualChildren().OfType<Element>();
         // A list that builds its own item views (SfListView) shows them as its items.
         return element.GetType().GetProperty("ItemViews")?.GetValue(element) is IEnumerable ownItems
-            ? children.Concat(ownItems.OfType<Element>())
+            ? children.Union(ownItems.OfType<Element>())
             : children;
     }
 
@@ -118,12 +123,15 @@ public partial class AppHost
         return views;
     }
 
-    /// <summary>The visible elements of the screen (top modal first), depth first.</summary>
+    /// <summary>The popups shown over this app's pages, the top one last.</summary>
+    public IReadOnlyList<CommunityToolkit.Maui.Views.Popup> Popups =>
+        MainLoop.Invoke(() => CommunityToolkit.Maui.Views.Popup.Shown.Where(x => (x.Parent as Page)?.Window == Window).ToList());
+
+    /// <summary>The visible elements of what the user can touch: the top popup, else the top page; depth first.</summary>
     private IEnumerable<Element> VisibleElements()
     {
         IEnumerable<Element> Walk(Element element) => new[] { element }.Concat(Children(element).SelectMany(Walk));
-        var top = Window.Navigation.ModalStack.LastOrDefault() ?? Window.Page;
-        return Walk(Visible(top));
+        return Walk((Element)Popups.LastOrDefault() ?? Visible(Window.Navigation.ModalStack.LastOrDefault() ?? Window.Page));
     }
 
     /// <summary>
@@ -135,14 +143,16 @@ public partial class AppHost
         MainLoop.Invoke(() =>
         {
             var page = Visible(Window.Navigation.ModalStack.LastOrDefault() ?? Window.Page);
-            if (page.ToolbarItems.FirstOrDefault(x => ToolbarText(x) == shownText) is { } toolbarItem)
+            if (Popups.Count == 0 && page.ToolbarItems.FirstOrDefault(x => ToolbarText(x) == shownText) is { } toolbarItem)
             {
                 ((IMenuItemController)toolbarItem).Activate();
                 return;
             }
-            var shown = VisibleElements().Where(x => TextOf(x)?.Contains(shownText, StringComparison.OrdinalIgnoreCase) == true).ToList();
+            // What shows the text, or what a screen reader names so (an icon button).
+            string Shown(Element x) => TextOf(x) ?? SemanticProperties.GetDescription(x);
+            var shown = VisibleElements().Where(x => Shown(x)?.Contains(shownText, StringComparison.OrdinalIgnoreCase) == true).ToList();
             // What shows exactly that text comes before what only contains it.
-            var target = shown.Where(x => string.Equals(TextOf(x), shownText, StringComparison.OrdinalIgnoreCase)).Concat(shown).Distinct().ElementAtOrDefault(occurrence)
+            var target = shown.Where(x => string.Equals(Shown(x), shownText, StringComparison.OrdinalIgnoreCase)).Concat(shown).Distinct().ElementAtOrDefault(occurrence)
                 ?? throw new InvalidOperationException($"Nothing on the screen shows '{shownText}':\n{Screen()}");
             Tap(target);
         });
@@ -192,12 +202,32 @@ public partial class AppHost
         Settle();
     }
 
+    /// <summary>Pulls the visible list down to refresh it.</summary>
+    public void PullToRefresh()
+    {
+        MainLoop.Invoke(() =>
+        {
+            var command = VisibleElements().Select(x => x switch
+            {
+                RefreshView refresh => refresh.Command,
+                ListView { IsPullToRefreshEnabled: true } list => list.RefreshCommand,
+                _ => null
+            }).First(x => x != null);
+            command.Execute(null);
+        });
+        Settle();
+    }
+
     /// <summary>Goes back, as the system back button does: closes the top modal page, else pops the current tab's stack.</summary>
     public void Back()
     {
         MainLoop.InvokeAsync(async () =>
         {
-            if (Window.Navigation.ModalStack.Count > 0)
+            if (Popups.LastOrDefault() is { } popup)
+            {
+                popup.DismissFromOutside();
+            }
+            else if (Window.Navigation.ModalStack.Count > 0)
             {
                 await Window.Navigation.PopModalAsync();
             }

@@ -37,6 +37,7 @@ namespace FENVOVEL.ViewModels
         private Type viewType;
         private MessageBar messageBar;
         private Popup popup;
+        private Controls.PopupControl _popupControl;
         private bool isLoading;
         private string loadingMessage;
         private ICommand offlineBarTappedCommand;
@@ -610,6 +611,8 @@ namespace FENVOVEL.ViewModels
         public void ShowPopup(Popup popup)
         {
             this.Popup = popup;
+            _popupControl = new Controls.PopupControl(popup);
+            CommunityToolkit.Maui.Views.PopupExtensions.ShowPopup(Application.Current.MainPage, _popupControl);
         }
 
         /// <summary>
@@ -630,6 +633,8 @@ namespace FENVOVEL.ViewModels
                 return;
             }
             Popup = null;
+            _popupControl?.Close();
+            _popupControl = null;
         }
 
         #endregion
