@@ -302,7 +302,7 @@ namespace FENVOVEL.ViewModels
                 }),
             };
 
-            await NavigationService.NavigateAsync<ConversionUnitSelectionViewModel, ConversionUnitSelectionParameters>(conversionUnitSelectionParameters);
+            await NavigationService.NavigateAsync<ConversionUnitSelectionViewModel, ConversionUnitSelectionParameters>(conversionUnitSelectionParameters, NavigationType.PushModal);
         }
 
         private async Task ChangeConversionToUnit()
@@ -319,7 +319,7 @@ namespace FENVOVEL.ViewModels
                 }),
             };
 
-            await NavigationService.NavigateAsync<ConversionUnitSelectionViewModel, ConversionUnitSelectionParameters>(conversionUnitSelectionParameters);
+            await NavigationService.NavigateAsync<ConversionUnitSelectionViewModel, ConversionUnitSelectionParameters>(conversionUnitSelectionParameters, NavigationType.PushModal);
         }
 
         private void BackSpace()
