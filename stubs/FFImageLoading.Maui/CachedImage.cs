@@ -79,22 +79,8 @@ namespace FFImageLoading.Maui
             });
         }
 
-        private void RunOnDispatcher(Action action)
-        {
-            IDispatcher dispatcher;
-            try
-            {
-                dispatcher = Dispatcher;
-            }
-            catch (InvalidOperationException)
-            {
-                dispatcher = null; // no dispatcher anywhere (e.g. a test without a host)
-            }
-            if (dispatcher is { IsDispatchRequired: true })
-                dispatcher.Dispatch(action);
-            else
-                action();
-        }
+        /// <summary>Runs the action on the UI thread, at once when already on it.</summary>
+        private static void RunOnDispatcher(Action action) => Microsoft.Maui.ApplicationModel.MainThread.BeginInvokeOnMainThread(action);
     }
 }
 

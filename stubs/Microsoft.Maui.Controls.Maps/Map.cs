@@ -78,23 +78,8 @@ public class Map : View
         RunOnDispatcher(CreatePinsFromItems);
     }
 
-    /// <summary>Runs the action on the UI dispatcher when called from another thread; here when there is no dispatcher.</summary>
-    private void RunOnDispatcher(Action action)
-    {
-        IDispatcher dispatcher;
-        try
-        {
-            dispatcher = Dispatcher;
-        }
-        catch (InvalidOperationException)
-        {
-            dispatcher = null; // no dispatcher anywhere (e.g. a test without a host)
-        }
-        if (dispatcher is { IsDispatchRequired: true })
-            dispatcher.Dispatch(action);
-        else
-            action();
-    }
+    /// <summary>Runs the action on the UI dispatcher, at once when already on it.</summary>
+    private static void RunOnDispatcher(Action action) => Microsoft.Maui.ApplicationModel.MainThread.BeginInvokeOnMainThread(action);
 
     private void CreatePinsFromItems()
     {
