@@ -1,3 +1,4 @@
+using CommunityToolkit.Mvvm.Messaging;
 using Microsoft.Maui.Layouts;
 using Syncfusion.Maui.PdfViewer;
 
@@ -9,5 +10,7 @@ public partial class ReceiptPage : BasePage
     {
         // Builds the XAML; the PDF viewer covers the image when IsPdf is true.
         InitializeComponent();
+
+        WeakReferenceMessenger.Default.Register<string, string>(this, "ReceiptTitle", (_, title) => Title = title);
     }
 }
