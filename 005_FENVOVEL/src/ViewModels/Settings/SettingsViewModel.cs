@@ -114,8 +114,10 @@ public class SettingsViewModel : BaseViewModel {
     }
 
     public bool IsDeveloperBuild => false;
-    public bool IsRegisteredForNotificationsNative => !string.IsNullOrEmpty(Notification.NotificationToken);
-    public bool IsRegisteredForNotificationsMns => Notification.IsRegistered;
+    // Read by the page's bindings as it is built; a notification component that is not initialized
+    // throws on reading, so it reads as not registered.
+    public bool IsRegisteredForNotificationsNative => Notification.IsInitialized && !string.IsNullOrEmpty(Notification.NotificationToken);
+    public bool IsRegisteredForNotificationsMns => Notification.IsInitialized && Notification.IsRegistered;
 
     #endregion
 
