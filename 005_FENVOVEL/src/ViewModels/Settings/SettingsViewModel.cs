@@ -103,6 +103,11 @@ public class SettingsViewModel : BaseViewModel {
     public bool AllNotificationsCountriesEnabled {
         get => SettingsService.AllFavoriteCountriesEnabled;
         set {
+            // As in 003: the two-way binding writes the value it has just read back when the page
+            // is built, which must not add or remove all notifications again.
+            if (AllNotificationsCountriesEnabled == value)
+                return;
+
             if (value) {
                 _countriesService.AddAllNotificationsAsync().RunInBackground();
             } else {
