@@ -54,8 +54,9 @@ public class PreferredLanguageService : IPreferredLanguageService
         // Throws if the key is not a valid culture name; an empty key gives the invariant culture
         // and a null key throws.
         CurrentCulture = new CultureInfo(currentValue);
-        // Only the calling thread's culture is changed; other threads keep their own.
-        Thread.CurrentThread.CurrentCulture = CurrentCulture;
+        // The default culture of every thread (it gives the content path): a thread's own culture
+        // flows with the async context and would revert when the language command ends.
+        CultureInfo.DefaultThreadCurrentCulture = CurrentCulture;
         Thread.CurrentThread.CurrentUICulture = CurrentCulture;
 
         // set culture for localization manager
