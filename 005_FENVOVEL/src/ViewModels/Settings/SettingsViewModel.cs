@@ -103,6 +103,11 @@ public class SettingsViewModel : BaseViewModel {
     public bool AllNotificationsCountriesEnabled {
         get => SettingsService.AllFavoriteCountriesEnabled;
         set {
+            // As in 003: the two-way binding writes the value it has just read back when the page
+            // is built, which must not add or remove all notifications again.
+            if (AllNotificationsCountriesEnabled == value)
+                return;
+
             if (value) {
                 _countriesService.AddAllNotificationsAsync().RunInBackground();
             } else {
@@ -114,8 +119,10 @@ public class SettingsViewModel : BaseViewModel {
     }
 
     public bool IsDeveloperBuild => false;
-    public bool IsRegisteredForNotificationsNative => !string.IsNullOrEmpty(Notification.NotificationToken);
-    public bool IsRegisteredForNotificationsMns => Notification.IsRegistered;
+    // Read by the page's bindings as it is built; a notification component that is not initialized
+    // throws on reading, so it reads as not registered.
+    public bool IsRegisteredForNotificationsNative => Notification.IsInitialized && !string.IsNullOrEmpty(Notification.NotificationToken);
+    public bool IsRegisteredForNotificationsMns => Notification.IsInitialized && Notification.IsRegistered;
 
     #endregion
 
