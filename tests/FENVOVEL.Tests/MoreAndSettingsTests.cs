@@ -168,7 +168,8 @@ public class MoreAndSettingsTests : IDisposable
             Run(app, vm => ((AboutAppViewModel)vm).LogoCommand);
         }
         Assert.True(app.Get<ISettingsService>().TestNotificationEnabled);
-        Assert.Equal("Aangemeld voor generic_notifications_mcc", ((BaseViewModel)app.Host.CurrentPage.BindingContext).Popup?.Body);
+        Assert.Contains("Aangemeld voor generic_notifications_mcc", app.Screen());
+        app.Host.Tap("OK");
 
         app.Host.Tap("Open source");
         Assert.Contains("CommunityToolkit.Mvvm", app.Screen());
@@ -188,7 +189,7 @@ public class MoreAndSettingsTests : IDisposable
         Assert.Equal("Favourites not updated", ((BaseViewModel)app.Host.CurrentPage.BindingContext).Popup?.Title);
         Assert.False(app.Get<ISettingsService>().AllFavoriteCountriesEnabled);
         Assert.Empty(app.Host.MainLoop.InvokeAsync(() => app.Get<IDatabaseService>().GetItemsAsync<NotificationEnabledCountry>()));
-        Assert.Matches(@"Alerts for all favourites\s+.*\s+\(off\)\s*$", app.Screen());
+        Assert.Matches(@"Alerts for all favourites\s+.*\s+\(off\)\s*$", app.Screen().Split("== popup")[0]);
     }
 
     [Fact]
