@@ -16,6 +16,7 @@ using System.Threading.Tasks;
 using System.Windows.Input;
 using Microsoft.Maui.ApplicationModel;
 using Microsoft.Maui.Controls;
+using static CommunityToolkit.Maui.Views.PopupExtensions;
 
 namespace FENVOVEL.ViewModels
 {
@@ -37,6 +38,7 @@ namespace FENVOVEL.ViewModels
         private Type viewType;
         private MessageBar messageBar;
         private Popup popup;
+        private Controls.PopupControl popupControl;
         private bool isLoading;
         private string loadingMessage;
         private ICommand offlineBarTappedCommand;
@@ -610,6 +612,9 @@ namespace FENVOVEL.ViewModels
         public void ShowPopup(Popup popup)
         {
             this.Popup = popup;
+            // The page has no popup control bound to Popup: the control is shown over the app.
+            popupControl = new Controls.PopupControl(popup);
+            Application.Current.MainPage.ShowPopup(popupControl);
         }
 
         /// <summary>
@@ -629,6 +634,8 @@ namespace FENVOVEL.ViewModels
             {
                 return;
             }
+            popupControl?.Close();
+            popupControl = null;
             Popup = null;
         }
 
