@@ -67,6 +67,7 @@ public partial class AppHost : IDisposable
             });
             host.App = (Application)host.MauiApp.Services.GetRequiredService<IApplication>();
             host.Window = (Window)((IApplication)host.App).CreateWindow(null);
+            host.InstallDialogs();
             ((IWindow)host.Window).Created();
             ((IWindow)host.Window).Activated();
         });
