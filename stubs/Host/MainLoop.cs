@@ -29,8 +29,17 @@ public sealed class MainLoop : SynchronizationContext, IDispatcher, IDispatcherP
     public bool Dispatch(Action action)
     {
         Interlocked.Increment(ref _pending);
-        _queue.Add(action);
-        return true;
+        try
+        {
+            _queue.Add(action);
+            return true;
+        }
+        catch (InvalidOperationException)
+        {
+            // The app has closed: work that arrives late (a timer or a download finishing) is dropped.
+            Interlocked.Decrement(ref _pending);
+            return false;
+        }
     }
 
     public bool DispatchDelayed(TimeSpan delay, Action action)
