@@ -5,6 +5,8 @@ using FFImageLoading;
 using FENVOVEL.Models.Data;
 using System.Threading.Tasks;
 using BraroNix.Logging;
+using BraroNix.Network;
+using FENVOVEL.Constants;
 using FFImageLoading.Maui;
 using Microsoft.Maui.Controls;
 
@@ -55,7 +57,7 @@ namespace FENVOVEL.ViewModels
                 // InitializeAsync runs again.
                 if (_imageByteArray == null) // Make sure the image is only fetched once
                 {
-                    var imageStream = await ImageService.Instance.LoadUrl(_country.ImageUrl).AsPNGStreamAsync();
+                    var imageStream = await ImageService.Instance.LoadUrl(UrlBuilder.Combine(AppSettingsConstants.FilesBaseUrl, _country.ImageUrl)).AsPNGStreamAsync();
                     _imageByteArray = imageStream.ToByteArray();
                 }
 
