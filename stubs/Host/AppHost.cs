@@ -24,6 +24,7 @@ public partial class AppHost : IDisposable
         NativeService = new HostNativeService(this);
         MainLoop.UnhandledException += ex => Console.WriteLine($"[host] unhandled: {ex}");
         InstallEssentials();
+        InstallDocumentsFolder();
     }
 
     public MainLoop MainLoop { get; } = new();
