@@ -8,7 +8,7 @@ using FENVOVEL.Services.Interfaces;
 
 namespace FENVOVEL.Host;
 
-public class HostNativeService(AppHost host) : INativeService, INativeNotificationService, IA11yService, INativeTranslationService
+public partial class HostNativeService(AppHost host) : INativeService, INativeNotificationService, IA11yService, INativeTranslationService
 {
     /// <summary>The file the camera "takes", the gallery or the PDF picker "picks" next (null: the user cancels).</summary>
     public string NextPhoto { get; set; }
@@ -36,6 +36,10 @@ public class HostNativeService(AppHost host) : INativeService, INativeNotificati
         // The platform hands the app its own copy in the cache.
         var copy = Path.Combine(host.CacheDirectory, Guid.NewGuid().ToString("N") + Path.GetExtension(path));
         File.Copy(path, copy);
+        if (type != FileType.Pdf)
+        {
+            AdjustImageRotation(copy);
+        }
         return new MediaResult { IsSuccess = true, FileType = type, FilePath = copy };
     }
 

@@ -25,10 +25,11 @@ public class ReceiptsTests
         var screen = app.Screen();
         Assert.Contains("== ReceiptsPage: Receipts", screen);
         Assert.Contains($"Lunch\n", screen);
-        Assert.Contains($"{DateTime.Now:dd-MM-yyyy} | 178 bytes", screen);
+        Assert.Contains($"{DateTime.Now:dd-MM-yyyy} |", screen);
         Assert.Contains("Lunch has been added", screen);
-        // Stored as picked: the EXIF turn is straightened only by the Android native service.
-        Assert.Equal(Jpeg(), File.ReadAllBytes(Path.Combine(ReceiptsFolder(app), "Lunch.jpg")));
+        // The 16x8 photo turned a quarter by its EXIF tag is stored upright.
+        using var stored = SkiaSharp.SKBitmap.Decode(Path.Combine(ReceiptsFolder(app), "Lunch.jpg"));
+        Assert.Equal((8, 16), (stored.Width, stored.Height));
     }
 
     [Fact]
