@@ -95,11 +95,7 @@ public partial class AppHost
             case ListView list:
                 return Realize(list, list.ItemsSource?.Cast<object>(), list.ItemTemplate);
         }
-        var children = ((IVisualTreeElement)element).GetVisualChildren().OfType<Element>();
-        // A list that builds its own item views (SfListView) shows them as its items.
-        return element.GetType().GetProperty("ItemViews")?.GetValue(element) is IEnumerable ownItems
-            ? children.Union(ownItems.OfType<Element>())
-            : children;
+        return ((IVisualTreeElement)element).GetVisualChildren().OfType<Element>();
     }
 
     private static List<Element> Realize(Element list, IEnumerable<object> items, DataTemplate template)
@@ -174,9 +170,10 @@ public partial class AppHost
                     .Invoke(tap, [view, null]);
                 return;
             }
-            if (element.Parent?.GetType().GetMethod("TapItem") is { } tapItem && element.Parent.GetType().GetProperty("ItemViews")?.GetValue(element.Parent) is IList ownItems && ownItems.Contains(element))
+            // A list that builds its own item views (SfListView) holds them in its layout.
+            if (element.Parent?.Parent is { } ownList && ownList.GetType().GetMethod("TapItem") is { } tapItem && ownList.GetType().GetProperty("ItemViews")?.GetValue(ownList) is IList ownItems && ownItems.Contains(element))
             {
-                tapItem.Invoke(element.Parent, [ownItems.IndexOf(element)]);
+                tapItem.Invoke(ownList, [ownItems.IndexOf(element)]);
                 return;
             }
             if (element.Parent is SelectableItemsView { SelectionMode: not SelectionMode.None } list && element.BindingContext is { } item && element is View)
