@@ -91,6 +91,19 @@ namespace BraroNix.Database
                 return;
             }
 
+            // A new file starts at the current schema, so record its version now
+            if (!existingDatabase)
+            {
+                using (sqliteConnectionWithLock.Lock())
+                {
+                    sqliteConnectionWithLock.InsertOrReplace(new DbVersion
+                    {
+                        Id = 1,
+                        Version = this.DatabaseVersion,
+                    });
+                }
+            }
+
             // Always allow the child to set up their own tables
             this.CreateTables(sqliteConnectionWithLock);
 
