@@ -24,6 +24,10 @@ class CertificatePinningHostnameVerifier : Java.Lang.Object, IHostnameVerifier
 {
     public bool Verify(string? hostname, ISSLSession? session)
     {
+        if (HttpsURLConnection.DefaultHostnameVerifier?.Verify(hostname, session) != true)
+        {
+            return false;
+        }
         var certificates = ExtractCertificates(session);
         return PinHelper.ValidateCertificate(BraroNix.PinConfiguration.Pins, hostname, certificates);
     }
