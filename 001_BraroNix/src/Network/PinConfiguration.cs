@@ -69,10 +69,14 @@ namespace BraroNix.Network
                 {
                     _pinEntries.Remove(entry);
                 }
-                // A remote domain that is still present, such as the kept one, throws from
-                // AddPinningDomain and stops adding the rest.
+                // A remote domain that is still present, such as the kept one, is skipped and the
+                // rest are still added.
                 foreach (var domain in remoteConfigPins.Domains)
                 {
+                    if (_pinEntries?.Any(x => x.Domain == domain.Url.Host) == true)
+                    {
+                        continue;
+                    }
                     AddPinningDomain(domain.Url.Host, domain.Pins.Select(x => x.Hash).ToArray());
                 }
             }
