@@ -84,9 +84,9 @@ namespace BraroNix.Security.Android
     /// <returns>The instance of KeyPairGenerator.</returns>
     internal static KeyPairGenerator GetKeyPairGenerator()
     {
-      // The generator algorithm must agree with the spec built by GetParameterSpec for the same
-      // API level.
-      return IsApi23 ? KeyPairGenerator.GetInstance(@"EC", KeyStoreProvider) : KeyPairGenerator.GetInstance(@"RSA", KeyStoreProvider);
+      // The generator algorithm must agree with the spec built by GetParameterSpec, which is EC
+      // on every API level.
+      return KeyPairGenerator.GetInstance(@"EC", KeyStoreProvider);
     }
 
     /// <summary>
