@@ -18,7 +18,7 @@ namespace BraroNix.Security.Android
 
     public SecretAccount(string account)
     {
-      _bytes = Encoding.UTF8.GetBytes(account);
+      _bytes = System.Text.Encoding.UTF8.GetBytes(account);
     }
 
     public byte[] GetEncoded()
