@@ -187,11 +187,14 @@ namespace BraroNix.Security
 				dataToStore = Internal.InternalEncrypt.PwdEncrypt(password, dataToStore);
 			}
 
-			var keystore = GetKeyStore();
+			lock (_fileLock)
+			{
+				var keystore = GetKeyStore();
 
-			// Create SecretKey object and wrap it inside a key store entry
-			keystore.Item1.SetEntry(key, new KeyStore.SecretKeyEntry(new SecretAccount(dataToStore)), keystore.Item2);
-			Save(keystore.Item1);
+				// Create SecretKey object and wrap it inside a key store entry
+				keystore.Item1.SetEntry(key, new KeyStore.SecretKeyEntry(new SecretAccount(dataToStore)), keystore.Item2);
+				Save(keystore.Item1);
+			}
 		}
 
 		/// <summary>
@@ -199,9 +202,12 @@ namespace BraroNix.Security
 		/// </summary>
 		private static bool Remove(string key)
 		{
-			var keystore = GetKeyStore();
-			keystore.Item1.DeleteEntry(key);
-			Save(keystore.Item1);
+			lock (_fileLock)
+			{
+				var keystore = GetKeyStore();
+				keystore.Item1.DeleteEntry(key);
+				Save(keystore.Item1);
+			}
 			return true;
 		}
 
