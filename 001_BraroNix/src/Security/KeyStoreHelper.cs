@@ -82,13 +82,11 @@ internal static class KeyStoreHelper
 	}
 
 	/// <summary>
-	/// Below API 23 an RSA generator is returned instead of an EC one.
+	/// An EC generator is returned on every API level.
 	/// </summary>
 	internal static KeyPairGenerator GetKeyPairGenerator()
 	{
-		var keyGenerator = IsApi23 ? KeyPairGenerator.GetInstance("EC", KeyStoreProvider)
-								 : KeyPairGenerator.GetInstance("RSA", KeyStoreProvider);
-		return keyGenerator;
+		return KeyPairGenerator.GetInstance("EC", KeyStoreProvider);
 	}
 
 	/// <summary>
