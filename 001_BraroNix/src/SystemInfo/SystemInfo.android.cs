@@ -55,8 +55,8 @@ namespace BraroNix.SystemInfo
         {
             try
             {
-                // The tuple holds height first, then width, despite the property name.
-                return new Tuple<double, double>(Microsoft.Maui.Devices.DeviceDisplay.MainDisplayInfo.Height, Microsoft.Maui.Devices.DeviceDisplay.MainDisplayInfo.Width);
+                // The tuple holds width first, then height, as the property name states.
+                return new Tuple<double, double>(Microsoft.Maui.Devices.DeviceDisplay.MainDisplayInfo.Width, Microsoft.Maui.Devices.DeviceDisplay.MainDisplayInfo.Height);
             }
             catch(Exception ex)
             {
