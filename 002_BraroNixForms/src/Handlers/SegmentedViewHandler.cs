@@ -47,16 +47,11 @@ public partial class SegmentedViewHandler : ViewHandler<SegmentedView, MauiButto
     {
         if (handler._fontStyleNormalState != virtualView.FontStyleNormalState)
         {
-            handler._fontStyleNormalState.FontStyleChanged -= (_, __) =>
-            {
-                SetFontStyleState(handler, virtualView, handler._fontStyleNormalState, false);
-            };
+            handler._fontStyleNormalState.FontStyleChanged -= handler.OnFontStyleNormalStateChanged;
         }
         handler._fontStyleNormalState = virtualView.FontStyleNormalState;
-        handler._fontStyleNormalState.FontStyleChanged += (_, __) =>
-        {
-            SetFontStyleState(handler, virtualView, handler._fontStyleNormalState, false);
-        };
+        handler._fontStyleNormalState.FontStyleChanged -= handler.OnFontStyleNormalStateChanged;
+        handler._fontStyleNormalState.FontStyleChanged += handler.OnFontStyleNormalStateChanged;
 
         SetFontStyleState(handler, virtualView, handler._fontStyleNormalState, false);
     }
@@ -69,18 +64,23 @@ public partial class SegmentedViewHandler : ViewHandler<SegmentedView, MauiButto
     {
         if (handler._fontStyleSelectedState != virtualView.FontStyleSelectedState)
         {
-            handler._fontStyleSelectedState.FontStyleChanged -= (_, __) =>
-            {
-                SetFontStyleState(handler, virtualView, handler._fontStyleSelectedState, true);
-            };
+            handler._fontStyleSelectedState.FontStyleChanged -= handler.OnFontStyleSelectedStateChanged;
         }
 
         handler._fontStyleSelectedState = virtualView.FontStyleSelectedState;
-        handler._fontStyleSelectedState.FontStyleChanged += (_, __) =>
-        {
-            SetFontStyleState(handler, virtualView, handler._fontStyleSelectedState, true);
-        };
+        handler._fontStyleSelectedState.FontStyleChanged -= handler.OnFontStyleSelectedStateChanged;
+        handler._fontStyleSelectedState.FontStyleChanged += handler.OnFontStyleSelectedStateChanged;
 
         SetFontStyleState(handler, virtualView, handler._fontStyleSelectedState, true);
+    }
+
+    private void OnFontStyleNormalStateChanged(object? sender, EventArgs e)
+    {
+        SetFontStyleState(this, VirtualView, _fontStyleNormalState, false);
+    }
+
+    private void OnFontStyleSelectedStateChanged(object? sender, EventArgs e)
+    {
+        SetFontStyleState(this, VirtualView, _fontStyleSelectedState, true);
     }
 }
