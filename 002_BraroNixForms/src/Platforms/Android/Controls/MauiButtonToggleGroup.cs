@@ -78,7 +78,7 @@ public class MauiButtonToggleGroup : MaterialButtonToggleGroup, MaterialButtonTo
         {
             Text = title,
             Tag = indexId,
-            LayoutParameters = new LayoutParams(int.MaxValue, LayoutParams.MatchParent, 1)
+            LayoutParameters = new LayoutParams(0, LayoutParams.MatchParent, 1)
         };
 
         // The segment Index is used as the child position. An Index beyond the current child count
