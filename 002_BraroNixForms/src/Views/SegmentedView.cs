@@ -18,10 +18,10 @@ namespace BraroNix.Forms.Views
 
         /// <summary>
         ///     Bindable property to update the segments of the toggle button group programmatically.
-        ///     List of segments of type 'List<SegmentedViewItem>'.
+        ///     List of segments of type 'IList<SegmentedViewItem>'.
         /// </summary>
         public static readonly BindableProperty SegmentsProperty =
-            BindableProperty.CreateAttached(nameof(Segments), typeof(List<ISegmentedViewItem>),
+            BindableProperty.CreateAttached(nameof(Segments), typeof(IList<ISegmentedViewItem>),
                 typeof(SegmentedView), null);
 
         /// <summary>
