@@ -21,6 +21,8 @@ namespace FENVOVEL.Controls
 
         public static readonly BindableProperty HideTitleProperty = BindableProperty.Create(nameof(HideTitle), typeof(bool), typeof(CarouselWebViewControl));
 
+        public static readonly BindableProperty PreviousEnabledProperty = BindableProperty.Create(nameof(PreviousEnabled), typeof(bool), typeof(CarouselWebViewControl));
+
         public static readonly BindableProperty HtmlProperty = BindableProperty.Create(nameof(Html), typeof(string), typeof(CarouselWebViewControl), propertyChanged: OnHtmlChanged);
 
         public static readonly BindableProperty DynamicHeightProperty = BindableProperty.Create(nameof(DynamicHeight), typeof(bool), typeof(CarouselWebViewControl));
@@ -170,7 +172,7 @@ namespace FENVOVEL.Controls
         /// </summary>
         public bool PreviousEnabled
         {
-            get => (bool)this.GetValue(HideTitleProperty);
+            get => (bool)this.GetValue(PreviousEnabledProperty);
             set
             {
                 if (this.PreviousEnabled == value)
@@ -178,7 +180,7 @@ namespace FENVOVEL.Controls
                     return;
                 }
 
-                this.SetValue(HideTitleProperty, value);
+                this.SetValue(PreviousEnabledProperty, value);
                 this.OnPropertyChanged();
             }
         }
