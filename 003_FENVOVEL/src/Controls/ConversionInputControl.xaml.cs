@@ -162,7 +162,7 @@ namespace FENVOVEL.Controls
                 if (string.Equals(ConvertFromUnitAccessibility, value, System.StringComparison.Ordinal))
                     return;
 
-                ConvertFromUnitAccessibility = value;
+                ConvertFromConversionItem.Description = value;
                 OnPropertyChanged(nameof(ConvertFromUnitAccessibility));
             }
         }
@@ -175,7 +175,7 @@ namespace FENVOVEL.Controls
                 if (string.Equals(ConvertToUnitAccessibility, value, System.StringComparison.Ordinal))
                     return;
 
-                ConvertToUnitAccessibility = value;
+                ConvertToConversionItem.Description = value;
                 OnPropertyChanged(nameof(ConvertToUnitAccessibility));
             }
         }
