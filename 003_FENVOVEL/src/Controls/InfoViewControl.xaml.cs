@@ -15,14 +15,15 @@ namespace FENVOVEL.Controls
         public static readonly BindableProperty TitleProperty = BindableProperty.Create(nameof(Title), typeof(string), typeof(InfoViewControl), null, BindingMode.TwoWay, null, OnTitleChanged);
         public static readonly BindableProperty TextProperty = BindableProperty.Create(nameof(Text), typeof(string), typeof(InfoViewControl), null, BindingMode.TwoWay, null, OnTextChanged);
         /// <summary>
-        /// The changed callbacks never run for a default value, so until Type is first set the
-        /// banner has no background or icon even though Type reads Error.
+        /// The changed callbacks never run for a default value, so the constructor applies the
+        /// background and icon for the default Type.
         /// </summary>
         public static readonly BindableProperty TypeProperty = BindableProperty.Create(nameof(Type), typeof(WarningLevel), typeof(InfoViewControl), WarningLevel.Error, BindingMode.TwoWay, null, OnTypeChanged);
 
         public InfoViewControl()
         {
             InitializeComponent();
+            OnTypeChanged(this, null, Type);
         }
 
         public string Title
