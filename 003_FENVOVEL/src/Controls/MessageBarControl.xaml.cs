@@ -43,11 +43,15 @@ namespace FENVOVEL.Controls
         private static void MessageBarChanged(BindableObject bindable, object oldValue, object newValue)
         {
             var c = bindable as MessageBarControl;
+            if (newValue == null)
+            {
+                return;
+            }
             c!.BackgroundColor = GetBackgroundColorForWarningLevel(c.MessageBar.Type);
             c.Icon.Source = GetIconForWarningLevel(c.MessageBar.Type);
             c.Label.Text = c.MessageBar.Text;
             
-            // Text, icon and colour are always applied, but before the first layout (height under
+            // Text, icon and colour are applied for any bar, but before the first layout (height under
             // 1) the slide is skipped.
             if (newValue == null || c.Bounds.Height < 1)
             {
@@ -105,7 +109,7 @@ namespace FENVOVEL.Controls
 
         private void ChangeAnimationStartPosition(object sender, EventArgs e)
         {
-            if (Bounds.Height > 0)
+            if (Bounds.Height > 0 && !_timer.Enabled)
             {
                 // Parks the bar exactly its own height above its slot, so TranslateTo(0, 0) slides
                 // it in from the top.
