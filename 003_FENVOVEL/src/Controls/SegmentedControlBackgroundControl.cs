@@ -106,6 +106,8 @@ namespace FENVOVEL.Controls
         /// </summary>
         protected override void OnPropertyChanged([CallerMemberName] string propertyName = null)
         {
+            base.OnPropertyChanged(propertyName);
+
             if (propertyName == nameof(BackgroundFillColor) ||
                 propertyName == nameof(CornerRadius) ||
                 propertyName == nameof(NumberOfSegments) ||
