@@ -13,7 +13,7 @@ namespace FENVOVEL.Controls
         /// replaces it with a per-instance collection.
         /// </summary>
         public static readonly BindableProperty ItemSourceProperty =
-            BindableProperty.Create(nameof(ItemSource), typeof(ObservableCollection<TabItem>), typeof(TabViewControl), new ObservableCollection<TabItem>(), defaultBindingMode: BindingMode.Default);
+            BindableProperty.Create(nameof(ItemSource), typeof(ObservableCollection<TabItem>), typeof(TabViewControl), new ObservableCollection<TabItem>(), propertyChanged: OnItemSourceChanged, defaultBindingMode: BindingMode.Default);
 
         public static readonly BindableProperty SelectedTabIndexProperty =
             BindableProperty.Create(nameof(SelectedTabIndex), typeof(int), typeof(TabViewControl), 0, propertyChanged: OnSelectedTabIndexChanged, defaultBindingMode: BindingMode.TwoWay);
@@ -30,10 +30,9 @@ namespace FENVOVEL.Controls
         public TabViewControl()
         {
             InitializeComponent();
-            // Tabs are only added through CollectionChanged on this collection, so a collection
-            // assigned later through the setter gets no handler and its items never appear.
+            // Tabs are added through CollectionChanged; OnItemSourceChanged attaches the handler
+            // to every collection assigned, including this one.
             ItemSource = new ObservableCollection<TabItem>();
-            ItemSource.CollectionChanged += OnItemsSourceModified;
         }
 
         public ObservableCollection<TabItem> ItemSource
@@ -138,14 +137,46 @@ namespace FENVOVEL.Controls
             }
         }
 
+        private static void OnItemSourceChanged(BindableObject bindable, object oldValue, object newValue)
+        {
+            if (bindable is TabViewControl tabViewControl)
+            {
+                if (oldValue is ObservableCollection<TabItem> oldItems)
+                {
+                    oldItems.CollectionChanged -= tabViewControl.OnItemsSourceModified;
+                }
+                if (newValue is ObservableCollection<TabItem> newItems)
+                {
+                    newItems.CollectionChanged += tabViewControl.OnItemsSourceModified;
+                    foreach (var tabItem in newItems)
+                    {
+                        if (tabItem != null)
+                        {
+                            tabViewControl.AddTabToView(tabItem);
+                        }
+                    }
+                }
+            }
+        }
+
         private static void OnSelectedTabIndexChanged(BindableObject bindable, object oldValue, object newValue)
         {
             if (bindable is TabViewControl tabViewControl)
             {
-                // Skips the work when the carousel already shows the requested page.
-                if (tabViewControl.ItemSource != null && tabViewControl.TabViewCarousel.Position != (int)newValue)
+                var position = (int)newValue;
+                var items = tabViewControl.ItemSource;
+                // Skips the work when the carousel already shows the requested page or the tab
+                // is already current.
+                if (items != null && tabViewControl.TabViewCarousel.Position != position
+                    && position >= 0 && position < items.Count && !items[position].IsCurrent)
                 {
-                    tabViewControl.OnSelectedTabItem((int)newValue);
+                    var oldPosition = (int)oldValue;
+                    if (oldPosition >= 0 && oldPosition < items.Count)
+                    {
+                        items[oldPosition].IsCurrent = false;
+                    }
+                    items[position].IsCurrent = true;
+                    tabViewControl.TabViewCarousel.ScrollTo(position, animate: true);
                 }
             }
         }
@@ -190,8 +221,8 @@ namespace FENVOVEL.Controls
                         ItemSource[currentSelectedTabIndex].IsCurrent = false;
                     }
                     ItemSource[position].IsCurrent = true;
-                    // Writing the index re-enters OnSelectedTabIndexChanged, which stops at the
-                    // equality check at the top.
+                    // Writing the index re-enters OnSelectedTabIndexChanged, which stops because
+                    // the tab is already current.
                     SelectedTabIndex = position;
                     TabViewCarousel.ScrollTo(position, animate: true);
                 }
