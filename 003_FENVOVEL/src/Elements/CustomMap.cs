@@ -101,7 +101,7 @@ namespace FENVOVEL.Elements
                     double calculatedLowLongitudeForZoom = maximumLongitude - (longitudeDegrees / 2);
                     latitudeDegrees = latitudeDegrees * 1.25;
 
-                    longitudeDegrees = longitudeDegrees * 1.25;
+                    longitudeDegrees = System.Math.Abs(longitudeDegrees) * 1.25;
 
                     // Spans below 2 degrees are raised to 2, so pins lying close together still
                     // show surrounding context.
