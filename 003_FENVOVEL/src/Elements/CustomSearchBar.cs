@@ -4,7 +4,7 @@ namespace FENVOVEL.Elements
 {
     public class CustomSearchBar : SearchBar
     {
-        public static readonly BindableProperty BarBackgroundColorProperty = BindableProperty.Create(nameof(BarBackgroundColor), typeof(string), typeof(CustomSearchBar), string.Empty, BindingMode.OneWay);
+        public static readonly BindableProperty BarBackgroundColorProperty = BindableProperty.Create(nameof(BarBackgroundColor), typeof(Color), typeof(CustomSearchBar), Color.Default, BindingMode.OneWay);
         /// <summary>
         /// TwoWay, so a bound source receives values set on the control. The default is
         /// transparent.
