@@ -263,8 +263,8 @@ namespace FENVOVEL.Services
         }
 
         /// <summary>
-        /// Builds the full topic list sent on every registration; the general topic is always
-        /// included.
+        /// Builds the full topic list sent on every registration; the general topic is included
+        /// when generic notifications are enabled.
         /// </summary>
         private async Task<List<string>> GetNotificationEnabledCountryTopics()
         {
@@ -277,7 +277,10 @@ namespace FENVOVEL.Services
                 // settings.
                 topics.Add("generic_notifications_mcc");
             }
-            topics.Add("generic_notifications");
+            if (_settingsService.IsNotificationsGenericEnabled)
+            {
+                topics.Add("generic_notifications");
+            }
 
             if (isCountryLevelNotificationsEnabled)
             {
