@@ -130,9 +130,10 @@ namespace FENVOVEL.Services
         {
             try
             {
-                // The response status is not checked, so whatever body the server returns is
-                // written to the file and reported as success.
+                // A non-success status throws, so an error body is never written to the file
+                // or reported as success.
                 var response = await _businessService.BinaryDataHttpClient.GetAsync(uri);
+                response.EnsureSuccessStatusCode();
 
                 using (var contentStream = await response.Content.ReadAsStreamAsync())
                 using (var stream = new FileStream(destinationFilePath, FileMode.Create, FileAccess.Write, FileShare.None, 4096, true))
