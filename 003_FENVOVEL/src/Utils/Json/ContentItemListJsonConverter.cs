@@ -27,6 +27,8 @@ namespace FENVOVEL.Utils.Json
                 // Every array element must be a JSON object, or the load throws.
                 var jObject = JObject.Load(token.CreateReader());
                 var currentItem = CreateContentItem(objectType, jObject);
+                if (currentItem == null)
+                    continue;
 
                 serializer.Populate(jObject.CreateReader(), currentItem);
 
