@@ -20,16 +20,26 @@ namespace FENVOVEL.Utils.Markup
             if (serviceProvider.GetService(typeof(IProvideValueTarget)) is IProvideValueTarget provideValueTarget)
             {
                 // This only subscribes when the target is a bindable property. Otherwise the value
-                // is fixed at load. The handler is never removed, so it keeps the target alive for
-                // as long as the app runs.
+                // is fixed at load. The handler holds the target weakly and removes itself once the
+                // target has been collected.
                 if (provideValueTarget.TargetObject is BindableObject targetObject && provideValueTarget.TargetProperty is BindableProperty targetProperty)
-                    DeviceDisplay.MainDisplayInfoChanged += (s, e) =>
+                {
+                    var weakTarget = new WeakReference<BindableObject>(targetObject);
+                    EventHandler<DisplayInfoChangedEventArgs> handler = null;
+                    handler = (s, e) =>
                     {
+                        if (!weakTarget.TryGetTarget(out var target))
+                        {
+                            DeviceDisplay.MainDisplayInfoChanged -= handler;
+                            return;
+                        }
                         var value = GetValue();
                         // Display info can change off the UI thread, and SetValue is called
                         // directly here.
-                        targetObject.SetValue(targetProperty, value);
+                        target.SetValue(targetProperty, value);
                     };
+                    DeviceDisplay.MainDisplayInfoChanged += handler;
+                }
             }
 
             return GetValue();
