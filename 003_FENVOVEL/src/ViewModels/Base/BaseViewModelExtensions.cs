@@ -17,9 +17,9 @@ namespace FENVOVEL.ViewModels.Base
             var popup = new FENVOVEL.Models.Popup(title, message,  okText ?? vm.TranslationService.Translate(Resources.Translations.Generic_Ok), new Command(() =>
             {
                 vm.DismissPopup();
-                // SetResult throws if it runs a second time, so a double tap that reaches this
-                // command twice would fail.
-                tcs.SetResult(false);
+                // TrySetResult ignores a second run, so a double tap that reaches this
+                // command twice has no further effect.
+                tcs.TrySetResult(false);
             }));
 
             vm.ShowPopup(popup);
@@ -34,11 +34,11 @@ namespace FENVOVEL.ViewModels.Base
             var popup = new FENVOVEL.Models.Popup(title, message, okText ?? vm.TranslationService.Translate(Resources.Translations.Generic_Ok), cancelText ?? vm.TranslationService.Translate(Resources.Translations.Generic_Close), new Command(() =>
             {
                 vm.DismissPopup();
-                tcs.SetResult(true);
+                tcs.TrySetResult(true);
             }), new Command(() =>
             {
                 vm.DismissPopup();
-                tcs.SetResult(false);
+                tcs.TrySetResult(false);
             }), PrimaryButton.LeftButton, "", false);
 
             vm.ShowPopup(popup);
@@ -61,12 +61,12 @@ namespace FENVOVEL.ViewModels.Base
                     // vm.Popup. An empty string is returned when nothing is available.
                     string text = vm.Popup?.PromptText ?? string.Empty;
                     vm.DismissPopup();
-                    tcs.SetResult((true, text));
+                    tcs.TrySetResult((true, text));
                 }),
                 new Command(() =>
                 {
                     vm.DismissPopup();
-                    tcs.SetResult((false, string.Empty));
+                    tcs.TrySetResult((false, string.Empty));
                 }),
                 PrimaryButton.LeftButton,
                 promptText ?? string.Empty,
