@@ -59,7 +59,7 @@ namespace FENVOVEL.ViewModels
             // yield just [B].
             var viewModelParameters = new ContentBlockListViewModelParameters
             {
-                Content = _country.DouaneContent.Except(new List<ContentBlock> { _country.DouaneContent.First() }).ToList(),
+                Content = _country.DouaneContent.Except(new List<ContentBlock> { _country.DouaneContent.FirstOrDefault() }).ToList(),
                 ContentBlockListType = ContentBlockListType.Douane
             };
 
