@@ -183,10 +183,11 @@ namespace FENVOVEL.ViewModels
 
         private async Task ShareAsync()
         {
-            // Shares only the page title as the request title.
+            // Shares the page title as both the request title and the shared text.
             await Share.RequestAsync(new ShareTextRequest
             {
-                Title = Title
+                Title = Title,
+                Text = Title
             });
         }
         #endregion
