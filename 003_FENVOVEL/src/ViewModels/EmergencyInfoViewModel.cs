@@ -149,7 +149,7 @@ namespace FENVOVEL.ViewModels
         private async Task OpenContactPageAsync()
         {
             // When no contact content is loaded, the command does nothing.
-            ContentBlock contentBlock = More.ContactBzContent;
+            ContentBlock contentBlock = More?.ContactBzContent;
             if (contentBlock != null)
             {
                 contentBlock.ContentBlockSource = ContentBlockSource.MoreContact;
