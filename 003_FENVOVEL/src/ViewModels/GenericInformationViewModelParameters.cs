@@ -132,10 +132,11 @@ namespace FENVOVEL.ViewModels
             {
                 if (headerContent.Content != null)
                 {
+                    Content.Clear();
                     foreach (var content in headerContent.Content)
                     {
-                        // Items are appended to the existing list, so a refresh adds the topic's
-                        // content again, and adding to the list raises no property change.
+                        // Items replace the existing list's contents, and adding to the list
+                        // raises no property change.
                         Content.Add(content);
                     }
                 }
