@@ -317,7 +317,7 @@ namespace FENVOVEL.ViewModels
                     countrySummary.CountryCommand = CountryItemPressedCommand;
                     // Countries with no last-modified entry keep their current RequiresUpdate
                     // value.
-                    var countryLastModified = countriesLastModified.FirstOrDefault(x => x.Id == countrySummary.Id);
+                    var countryLastModified = countriesLastModified?.FirstOrDefault(x => x.Id == countrySummary.Id);
                     if (countryLastModified != null)
                     {
                         await CheckAndModifyIfCountryDataIsUpToDate(countrySummary, countryLastModified);
