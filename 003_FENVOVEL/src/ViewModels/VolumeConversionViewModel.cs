@@ -321,6 +321,11 @@ namespace FENVOVEL.ViewModels
 
             ConvertInput();
 
+            if (ConvertFromConversionItem == null || ConvertToConversionItem == null)
+            {
+                return;
+            }
+
             // The swapped pair is saved so it is restored on the next load.
             SettingsService.SavedFromVolumeConversionItem = ConvertFromConversionItem.Abbreviation;
             SettingsService.SavedToVolumeConversionItem = ConvertToConversionItem.Abbreviation;
@@ -443,7 +448,9 @@ namespace FENVOVEL.ViewModels
             else if ((convertFromInput.StartsWith("0,") && convertFromInput.Count() <= 6) ||
                         (convertFromInput.IndexOf(",") != -1 && convertFromInput.IndexOf(",") == convertFromInput.Count() - 1) ||
                         (convertFromInput.IndexOf(",") != -1 && convertFromInput.IndexOf(",") == convertFromInput.Count() - 2) ||
-                        (convertFromInput.IndexOf(",") != -1 && convertFromInput.IndexOf(",") == convertFromInput.Count() - 3))
+                        (convertFromInput.IndexOf(",") != -1 && convertFromInput.IndexOf(",") == convertFromInput.Count() - 3) ||
+                        (convertFromInput.IndexOf(",") != -1 && convertFromInput.IndexOf(",") == convertFromInput.Count() - 4) ||
+                        (convertFromInput.IndexOf(",") != -1 && convertFromInput.IndexOf(",") == convertFromInput.Count() - 5))
             {
                 return convertFromInput;
             }
@@ -457,8 +464,7 @@ namespace FENVOVEL.ViewModels
                 try
                 {
                     // Leading zeros are trimmed, and the number is reformatted with grouping and
-                    // at most four decimals. For example, "12345" becomes "12.345" and "1,500"
-                    // becomes "1,5".
+                    // at most four decimals. For example, "12345" becomes "12.345".
                     var firstConvertInput = decimal.Parse(convertFromInput.TrimStart('0'), NumberFormatInfo);
                     var convertInputRounded = Math.Round(firstConvertInput, 4, MidpointRounding.AwayFromZero);
                     return convertInputRounded.ToString("#,##0.####", NumberFormatInfo);
