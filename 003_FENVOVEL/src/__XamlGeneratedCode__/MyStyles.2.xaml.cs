@@ -14,7 +14,7 @@ namespace __XamlGeneratedCode__ {
 	[global::Xamarin.Forms.Xaml.XamlFilePathAttribute ("Resources/Styles/MyStyles.xaml")]
 	[global::System.ComponentModel.EditorBrowsable (global::System.ComponentModel.EditorBrowsableState.Never)]
 	[global::Xamarin.Forms.Xaml.XamlCompilation (global::Xamarin.Forms.Xaml.XamlCompilationOptions.Compile)]
-	public class __Type8265561e653542cd8c5617219665df37 : global::Xamarin.Forms.ResourceDictionary {
+	public partial class __Type8265561e653542cd8c5617219665df37 : global::Xamarin.Forms.ResourceDictionary {
 		/// <summary>
 		/// Loads the compiled markup for this dictionary at runtime; the type name and the resource
 		/// id in the assembly attribute must stay in step or the lookup fails.
