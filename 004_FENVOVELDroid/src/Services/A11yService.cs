@@ -70,6 +70,11 @@ namespace FENVOVEL.Droid.Services
                 // A child with IsInAccessibleTree unset counts as accessible.
                 var FirstA11yXfChild = container.Children.FirstOrDefault(v => AutomationProperties.GetIsInAccessibleTree(v) ?? true);
 
+                if (FirstA11yXfChild == null)
+                {
+                    return;
+                }
+
                 if (FirstA11yXfChild is Layout<View> layout)
                 {
                     SetFocusOnFirstChild(layout);
