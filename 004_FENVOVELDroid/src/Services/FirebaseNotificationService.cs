@@ -171,9 +171,9 @@ namespace FENVOVEL.Droid.Services
                 intent.SetAction($"unique_identifier_for_notification_{normalizedName}");
 
                 // The same hash serves as request code and notification id, so a second message
-                // with the same normalizedName replaces the first. A null normalizedName throws
-                // here and the catch only logs it.
-                var requestCode = normalizedName.GetHashCode();
+                // with the same normalizedName replaces the first. A null normalizedName hashes
+                // as an empty one.
+                var requestCode = (normalizedName ?? string.Empty).GetHashCode();
                 var useChimeSound = !string.IsNullOrEmpty(channelId) && channelId.Equals(CHANNEL_ID_CHIME);
                 // OneShot: the intent can be sent once; a second tap on a stale notification does
                 // nothing.
