@@ -135,9 +135,9 @@ namespace FENVOVEL.Droid.Services
                     // at quality 60.
                     using (var adjustedImage = Bitmap.CreateBitmap(bitmap, 0, 0, bitmap.Width, bitmap.Height, matrix, true))
                     {
-                        // OpenWrite does not truncate; a shorter re-encode leaves old trailing
+                        // Create truncates, so a shorter re-encode leaves no old trailing
                         // bytes after the new image.
-                        using (var writeStream = System.IO.File.OpenWrite(filePath))
+                        using (var writeStream = System.IO.File.Create(filePath))
                         {
                             adjustedImage.Compress(compressFormat, 60, writeStream);
                             writeStream.Close();
