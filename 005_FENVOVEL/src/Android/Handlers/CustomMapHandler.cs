@@ -25,6 +25,8 @@ public class CustomMapHandler : MapHandler
         [nameof(CustomMap.Pins)] = MapPins,
     };
 
+    private readonly List<Marker> _markers = new();
+
     public CustomMapHandler() : base(Mapper)
     {
     }
@@ -46,6 +48,9 @@ public class CustomMapHandler : MapHandler
     /// </summary>
     private void AddPins()
     {
+        foreach (var oldMarker in _markers)
+            oldMarker.Remove();
+        _markers.Clear();
 
         if (VirtualView is CustomMap customMap && customMap.Pins is not null)
         {
@@ -58,9 +63,9 @@ public class CustomMapHandler : MapHandler
                 markerOptions.SetIcon(BitmapDescriptorFactory.FromBitmap(CreatePinBitmap(customPin.Index.ToString())));
                 markerOptions.SetPosition(new LatLng(pin.Location.Latitude, pin.Location.Longitude));
 
-                // Markers are only added, never cleared, so each remapping adds another set on top
-                // of the old ones.
+                // Markers from the previous mapping are removed above before this set is added.
                 var marker = Map.AddMarker(markerOptions);
+                _markers.Add(marker);
                 // Stores the native marker ID so MAUI can match marker events back to the pin.
                 pin.MarkerId = marker.Id;
             }
