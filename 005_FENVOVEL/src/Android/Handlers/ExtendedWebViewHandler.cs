@@ -10,14 +10,22 @@ namespace FENVOVEL.Android.Handlers;
 /// </summary>
 public class ExtendedWebViewHandler : WebViewHandler
 {
+	static ExtendedWebViewHandler()
+	{
+		// The client is attached through the mapper so it replaces the default client whenever the
+		// WebViewClient mapping runs; a virtual view that is not a CustomWebView is passed as
+		// null.
+		Mapper.AppendToMapping("WebViewClient", (handler, view) =>
+		{
+			if (handler is ExtendedWebViewHandler extendedHandler)
+				handler.PlatformView.SetWebViewClient(new ExtendedWebViewClient(handler.VirtualView as CustomWebView, extendedHandler));
+		});
+	}
+
 	protected override global::Android.Webkit.WebView CreatePlatformView()
 	{
 		var nativeWebView = base.CreatePlatformView();
 
-		// The client is attached through the mapper so it replaces the default client whenever the
-		// WebViewClient mapping runs; a virtual view that is not a CustomWebView is passed as
-		// null.
-		Mapper.AppendToMapping("WebViewClient", (handler, view) => handler.PlatformView.SetWebViewClient(new ExtendedWebViewClient(handler.VirtualView as CustomWebView, this)));
 		return nativeWebView;
 	}
 }
