@@ -19,11 +19,19 @@ public class WorldMapWebViewHandler : WebViewHandler
 	/// </summary>
 	private readonly string _messageHandlerName = "CSharp";
 
+	static WorldMapWebViewHandler()
+	{
+		// Appended once to the mapper that all web view handlers share, so the world map client
+		// replaces the default one for world map handlers only.
+		Mapper.AppendToMapping("WebViewClient", (handler, _) =>
+		{
+			if (handler is WorldMapWebViewHandler worldMapHandler)
+				handler.PlatformView.SetWebViewClient(new WorldMapWebViewClient(handler.VirtualView as WorldMapWebView, worldMapHandler));
+		});
+	}
+
 	protected override global::Android.Webkit.WebView CreatePlatformView()
 	{
-		// Appended before the base creates the view so the world map client is used rather than
-		// the default one.
-		Mapper.AppendToMapping("WebViewClient", (handler, _) => handler.PlatformView.SetWebViewClient(new WorldMapWebViewClient(handler.VirtualView as WorldMapWebView, this)));
 		return base.CreatePlatformView();
 	}
 
