@@ -84,13 +84,13 @@ public partial class ConversionInputControl : ContentView
         // Prefers the long description for screen readers and falls back to the abbreviation; null
         // when no item is set.
         get { return ConvertFromConversionItem?.Description ?? ConvertFromConversionItem?.Abbreviation; }
-        set => ConvertFromUnitAccessibility = value;
+        set => ConvertFromConversionItem.Description = value;
     }
 
     public string ConvertToUnitAccessibility
     {
         get { return ConvertToConversionItem?.Description ?? ConvertToConversionItem?.Abbreviation; }
-        set => ConvertToUnitAccessibility = value;
+        set => ConvertToConversionItem.Description = value;
     }
     
     public string ConvertFromInput
