@@ -104,9 +104,9 @@ public partial class DefaultCellControl
         }
     }
 
-    public ImageSource? Accessory
+    public string? Accessory
     {
-        get => (ImageSource?)GetValue(AccessoryProperty);
+        get => (string?)GetValue(AccessoryProperty);
         set => SetValue(AccessoryProperty, value);
     }
 
@@ -158,9 +158,9 @@ public partial class DefaultCellControl
         set => SetValue(TitleStyleProperty, value);
     }
 
-    public ImageSource? LeftIcon
+    public string? LeftIcon
     {
-        get => (ImageSource?)GetValue(LeftIconProperty);
+        get => (string?)GetValue(LeftIconProperty);
         set => SetValue(LeftIconProperty, value);
     }
 
@@ -344,8 +344,7 @@ public partial class DefaultCellControl
 
     private static void OnForegroundChanged(BindableObject bindable, object oldValue, object newValue)
     {
-        var cell = bindable as DefaultCellControl;
-        cell.LeftIconImage.Foreground = (Color)newValue;
+        OnIsDarkModeChanged(bindable, oldValue, newValue);
     }
 
     private static void OnIsDarkModeChanged(BindableObject bindable, object oldValue, object newValue)
