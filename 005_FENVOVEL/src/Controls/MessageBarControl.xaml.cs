@@ -14,8 +14,8 @@ public partial class MessageBarControl : StackLayout
         // before animating.
         _timer.Elapsed += new ElapsedEventHandler((sender, e) => HideMessageBar());
 
-        // Keeps the bar parked exactly one height above its slot whenever its size changes, so it
-        // starts off-screen.
+        // Keeps the bar parked exactly one height above its slot whenever its size changes while it
+        // is hidden, so it starts off-screen.
         SizeChanged += ChangeAnimationStartPosition;
     }
 
@@ -31,9 +31,9 @@ public partial class MessageBarControl : StackLayout
 
     private static void MessageBarChanged(BindableObject bindable, object oldValue, object newValue)
     {
-        if (bindable is MessageBarControl view)
+        if (bindable is MessageBarControl view && newValue is not null)
         {
-            // MessageBar is read before the null check on newValue, so it must not be set to null.
+            // A MessageBar cleared to null leaves the bar as it is.
             view.BackgroundColor = GetBackgroundColorForWarningLevel(view.MessageBar.Type);
             view.Icon.Source = GetIconForWarningLevel(view.MessageBar.Type);
             view.Label.Text = view.MessageBar.Text;
@@ -80,7 +80,7 @@ public partial class MessageBarControl : StackLayout
 
     private void ChangeAnimationStartPosition(object sender, EventArgs e)
     {
-        if (Bounds.Height > 0)
+        if (Bounds.Height > 0 && !_timer.Enabled)
         {
             TranslationY = -Bounds.Height;
         }
