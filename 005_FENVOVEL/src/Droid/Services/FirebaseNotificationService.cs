@@ -149,7 +149,7 @@ public class FirebaseNotificationService : FirebaseMessagingService, IOnComplete
             intent.SetAction($"unique_identifier_for_notification_{normalizedName}");
 			
             // generate pending intent id
-            int notificationId = normalizedName.GetHashCode();
+            int notificationId = normalizedName != null ? normalizedName.GetHashCode() : message.GetHashCode();
             
             // Any channel other than the chime channel, including none, falls back to the default
             // channel and sound.
