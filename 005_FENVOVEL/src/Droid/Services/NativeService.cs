@@ -120,7 +120,7 @@ public class NativeService : INativeService
 				// Rotate the image
 				using Bitmap rotatedBitmap = Bitmap.CreateBitmap(originalImage, 0, 0, originalImage.Width, originalImage.Height, matrix, true);
 
-				using (FileStream streamRotatedBitmap = System.IO.File.OpenWrite(filePath))
+				using (FileStream streamRotatedBitmap = System.IO.File.Create(filePath))
 				{
 					// Quality 60 applies only to JPEG. PNG is lossless and ignores it.
 					rotatedBitmap.Compress(fileTypeFormat, 60, streamRotatedBitmap);
