@@ -1,5 +1,6 @@
 using Android.Webkit;
 using Java.Interop;
+using Microsoft.Maui.ApplicationModel;
 using Microsoft.Maui.Handlers;
 using FENVOVEL.Elements;
 
@@ -26,12 +27,15 @@ public class WebViewJavascriptInterface : Java.Lang.Object
     {
         // Taps are ignored unless the handler's view is a WorldMapWebView with a command that
         // accepts the name.
-        if (_webViewCustomRenderer.VirtualView is WorldMapWebView webView)
+        MainThread.BeginInvokeOnMainThread(() =>
         {
-            if (webView.CountryTappedCommand is { } command && command.CanExecute(countryName))
+            if (_webViewCustomRenderer.VirtualView is WorldMapWebView webView)
             {
-                command.Execute(countryName);
+                if (webView.CountryTappedCommand is { } command && command.CanExecute(countryName))
+                {
+                    command.Execute(countryName);
+                }
             }
-        }
+        });
     }
 }
