@@ -258,7 +258,7 @@ namespace FENVOVEL.Services
 
             // The stored value is the previous request time in RFC 1123 format, which lets the
             // server answer 304 when nothing changed.
-            if  (!string.IsNullOrEmpty(cachedItem?.CacheHeader)) {
+            if  (!string.IsNullOrEmpty(cachedItem?.CacheHeader) && result.Result != null) {
                 headers.Add("If-Modified-Since", cachedItem.CacheHeader);
             }
             // Taken before the request so the next If-Modified-Since cannot be later than the
