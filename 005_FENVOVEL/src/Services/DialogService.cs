@@ -62,10 +62,12 @@ namespace FENVOVEL.Services
                 _loadingViewPopup = new LoadingViewControl();
 
             // Queued without awaiting, so a HideLoading right after may run before the popup is
-            // actually shown.
+            // actually shown; the popup is then not shown at all.
+            var popup = _loadingViewPopup;
             MainThread.BeginInvokeOnMainThread(() =>
             {
-                Application.Current.MainPage.ShowPopup(_loadingViewPopup);
+                if (_loadingViewPopup == popup)
+                    Application.Current.MainPage.ShowPopup(popup);
             });
         }
 
