@@ -131,7 +131,7 @@ namespace FENVOVEL.Services
         {
             var currentPage = GetCurrentPage();
             var viewModel = currentPage.BindingContext as IViewModel;
-            viewModel.OnViewResumed();
+            viewModel?.OnViewResumed();
         }
 
         protected virtual async Task NavigateAsync(NavigationType navigationType, bool wrapInNavigationPage,
