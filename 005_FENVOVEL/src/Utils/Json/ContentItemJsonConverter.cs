@@ -18,6 +18,8 @@ public class ContentItemJsonConverter : BaseContentItemJsonCreationConverter<ICo
         // The concrete type is chosen from the loaded JSON, and then the same JSON fills that
         // item's properties.
         var target = CreateContentItem(objectType, json);
+        if (target == null)
+            return null;
         serializer.Populate(json.CreateReader(), target);
         return target;
     }
