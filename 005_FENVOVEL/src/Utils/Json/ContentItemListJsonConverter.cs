@@ -22,6 +22,8 @@ public class ContentItemListJsonConverter : BaseContentItemJsonCreationConverter
             // reader.
             var jObject = JObject.Load(child.CreateReader());
             var contentItem = CreateContentItem(objectType, jObject);
+            if (contentItem == null)
+                continue;
             // Populate fills the instance chosen by CreateContentItem, so the type switch decides
             // which properties are read.
             serializer.Populate(jObject.CreateReader(), contentItem);
