@@ -16,13 +16,21 @@ public abstract class OrientationExtension<T> : IMarkupExtension
         {
             try
             {
-                // Each call adds a handler to a static event and never removes it, so the target
-                // stays referenced and keeps updating.
-                DeviceDisplay.MainDisplayInfoChanged += (s, e) =>
+                // Each call adds a handler to a static event; the target is held weakly and the
+                // handler removes itself once the target is gone.
+                var weakTarget = new WeakReference<BindableObject>(targetObject);
+                EventHandler<DisplayInfoChangedEventArgs> handler = null;
+                handler = (s, e) =>
                 {
+                    if (!weakTarget.TryGetTarget(out var target))
+                    {
+                        DeviceDisplay.MainDisplayInfoChanged -= handler;
+                        return;
+                    }
                     var val = GetValue();
-                    targetObject.SetValue(targetProperty, val);
+                    target.SetValue(targetProperty, val);
                 };
+                DeviceDisplay.MainDisplayInfoChanged += handler;
             }
             catch
             {
