@@ -13,18 +13,26 @@ public class PopupSizeExtension : IMarkupExtension
                 TargetObject: BindableObject targetObject, TargetProperty: BindableProperty targetProperty
             })
         {
-            DeviceDisplay.MainDisplayInfoChanged += (s, e) =>
+            var weakTarget = new WeakReference<BindableObject>(targetObject);
+            EventHandler<DisplayInfoChangedEventArgs>? handler = null;
+            handler = (s, e) =>
             {
+                if (!weakTarget.TryGetTarget(out var target))
+                {
+                    DeviceDisplay.MainDisplayInfoChanged -= handler;
+                    return;
+                }
                 try
                 {
                     var val = GetValue();
-                    targetObject.SetValue(targetProperty, val);
+                    target.SetValue(targetProperty, val);
                 }
                 catch
                 {
                     // ignored
                 }
             };
+            DeviceDisplay.MainDisplayInfoChanged += handler;
 
         }
         return GetValue();
