@@ -58,7 +58,7 @@ namespace FENVOVEL.ViewModels
         {
             var contentBlockListParameters = new ContentBlockListViewModelParameters
             {
-                Content = _country.DouaneContent.Except(new List<ContentBlock> { _country.DouaneContent.First() }).ToList(),
+                Content = _country.DouaneContent.Except(new List<ContentBlock> { _country.DouaneContent.FirstOrDefault() }).ToList(),
                 ContentBlockListType = ContentBlockListType.Douane
             };
 
