@@ -266,6 +266,7 @@ public class SettingsViewModel : BaseViewModel {
             }
 
             notificationGranted = await _notificationService.RequestPermissionsAsync();
+            IsNotificationPermissionGranted = notificationGranted;
             if (!notificationGranted)
             {
                 await _notificationService.ShowPermissionNotGrantedAlertAsync();
