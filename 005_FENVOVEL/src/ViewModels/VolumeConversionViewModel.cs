@@ -298,6 +298,11 @@ public class VolumeConversionViewModel : BaseViewModel
     /// </summary>
     private void SwapItem()
     {
+        if (ConvertFromConversionItem == null || ConvertToConversionItem == null)
+        {
+            return;
+        }
+
         // Assigning the old output to the input converts it once with the old unit pair. The units
         // are then swapped and the conversion runs again below, so the output ends up matching the
         // swapped pair.
@@ -343,9 +348,9 @@ public class VolumeConversionViewModel : BaseViewModel
                 Logging.Log(LogLevel.Error, $"Exception in VolumeConversionViewModel ConversionCommand: {e?.Message}");
                 ConvertToInput = Translate("CurrencyConversion_Out_Of_Bounds");
                 // On a parse or arithmetic failure the output shows the out-of-bounds text. The
-                // input is reset to "1", and that assignment runs the conversion again through the
-                // setter.
-                ConvertFromInput = "1";
+                // input is reset to "1" without running the conversion again.
+                _convertFromInput = "1";
+                OnPropertyChanged(nameof(ConvertFromInput));
             }
         }
         else
@@ -463,7 +468,11 @@ public class VolumeConversionViewModel : BaseViewModel
             || (convertFromInput.IndexOf(",", StringComparison.Ordinal) != -1
             && convertFromInput.IndexOf(",", StringComparison.Ordinal) == convertFromInput.Count() - 2)
             || (convertFromInput.IndexOf(",", StringComparison.Ordinal) != -1
-            && convertFromInput.IndexOf(",", StringComparison.Ordinal) == convertFromInput.Count() - 3))
+            && convertFromInput.IndexOf(",", StringComparison.Ordinal) == convertFromInput.Count() - 3)
+            || (convertFromInput.IndexOf(",", StringComparison.Ordinal) != -1
+            && convertFromInput.IndexOf(",", StringComparison.Ordinal) == convertFromInput.Count() - 4)
+            || (convertFromInput.IndexOf(",", StringComparison.Ordinal) != -1
+            && convertFromInput.IndexOf(",", StringComparison.Ordinal) == convertFromInput.Count() - 5))
         {
             // Input with a comma among the last characters is kept as entered.
             convertFromInputProcessed = convertFromInput;
