@@ -234,6 +234,11 @@ namespace FENVOVEL.ViewModels
 
         private void SwapItem()
         {
+            if (ConvertFromConversionItem == null || ConvertToConversionItem == null)
+            {
+                return;
+            }
+
             // The texts are swapped before the units. Assigning ConvertFromInput re-normalises the
             // old result and converts it against the old units, and that interim result is then
             // overwritten.
@@ -278,8 +283,9 @@ namespace FENVOVEL.ViewModels
                 {
                     Logging.Log(LogLevel.Error, "Exception in VolumeConversionViewModel ConversionCommand: " + e?.Message, "");
                     ConvertToInput = Translate("CurrencyConversion_Out_Of_Bounds");
-                    // Resets the amount, and this setter runs the conversion again.
-                    ConvertFromInput = "1";
+                    // Resets the amount on the field, so the conversion does not run again.
+                    _convertFromInput = "1";
+                    OnPropertyChanged(nameof(ConvertFromInput));
                 }
             }
             else
@@ -349,7 +355,7 @@ namespace FENVOVEL.ViewModels
 
         /// <summary>
         /// Normalises raw keypad text: collapses zero forms, allows only one comma, keeps a
-        /// trailing comma and up to two typed decimals as typed, drops keys past the third decimal,
+        /// trailing comma and up to three typed decimals as typed, drops keys past the third decimal,
         /// and otherwise reformats the number.
         /// </summary>
         private string ProcessConvertFromInput(string convertFromInput)
@@ -376,13 +382,13 @@ namespace FENVOVEL.ViewModels
             // in the decimals survive while typing.
             if (!convertFromInput.StartsWith("0,") || convertFromInput.Count() > 5)
             {
-                // A comma in the last, second-to-last or third-to-last position is kept as typed,
-                // so "12," and "12,0" are not reformatted into "12".
+                // A comma in one of the last four positions is kept as typed, so "12," and "12,000"
+                // are not reformatted into "12".
                 if (convertFromInput.IndexOf(",") == -1 || convertFromInput.IndexOf(",") != convertFromInput.Count() - 1)
                 {
                     if (convertFromInput.IndexOf(",") == -1 || convertFromInput.IndexOf(",") != convertFromInput.Count() - 2)
                     {
-                        if (convertFromInput.IndexOf(",") == -1 || convertFromInput.IndexOf(",") != convertFromInput.Count() - 3)
+                        if (convertFromInput.IndexOf(",") == -1 || convertFromInput.IndexOf(",") < convertFromInput.Count() - 4)
                         {
                             // A fourth decimal is dropped, so "1,2345" becomes "1,234".
                             if (convertFromInput.IndexOf(",") != -1 && convertFromInput.IndexOf(",") < convertFromInput.Count() - 4)
