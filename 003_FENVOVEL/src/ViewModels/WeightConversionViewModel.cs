@@ -253,6 +253,11 @@ namespace FENVOVEL.ViewModels
 
         private void SwapItem()
         {
+            if (ConvertFromConversionItem == null || ConvertToConversionItem == null)
+            {
+                return;
+            }
+
             // Save current values
             string fromInput = ConvertFromInput;
             // Swaps the two texts before the units are swapped; the ConvertInput call below then
@@ -394,7 +399,8 @@ namespace FENVOVEL.ViewModels
             if ((convertFromInput.StartsWith("0,") && convertFromInput.Count() <= 5)
                 || (convertFromInput.IndexOf(",", StringComparison.Ordinal) != -1 && convertFromInput.IndexOf(",", StringComparison.Ordinal) == convertFromInput.Count() - 1)
                 || (convertFromInput.IndexOf(",", StringComparison.Ordinal) != -1 && convertFromInput.IndexOf(",", StringComparison.Ordinal) == convertFromInput.Count() - 2)
-                || (convertFromInput.IndexOf(",", StringComparison.Ordinal) != -1 && convertFromInput.IndexOf(",", StringComparison.Ordinal) == convertFromInput.Count() - 3))
+                || (convertFromInput.IndexOf(",", StringComparison.Ordinal) != -1 && convertFromInput.IndexOf(",", StringComparison.Ordinal) == convertFromInput.Count() - 3)
+                || (convertFromInput.IndexOf(",", StringComparison.Ordinal) != -1 && convertFromInput.IndexOf(",", StringComparison.Ordinal) == convertFromInput.Count() - 4))
             {
                 return convertFromInput;
             }
