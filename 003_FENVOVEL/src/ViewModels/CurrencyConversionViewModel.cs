@@ -476,6 +476,11 @@ namespace FENVOVEL.ViewModels
 
 		private void SwapItem()
 		{
+			if (ConvertFromConversionItem == null || ConvertToConversionItem == null)
+			{
+				return;
+			}
+
 			var inputFrom = ConvertFromInput;
 			ConvertFromInput = ConvertToInput;
 			ConvertToInput = inputFrom;
@@ -608,13 +613,15 @@ namespace FENVOVEL.ViewModels
 				return convertFromInput;
 			}
 
-			// A trailing comma or a single decimal is returned unchanged, because parsing "12," or
-			// "12,5" and formatting with "#,##0.##" would drop the comma or nothing useful, so the
+			// A trailing comma or up to two decimals are returned unchanged, because parsing "12,"
+			// or "12,50" and formatting with "#,##0.##" would drop the comma or the zero, so the
 			// user could not keep typing decimals.
 			if (convertFromInput.IndexOf(",") != -1
 				&& convertFromInput.IndexOf(",") == convertFromInput.Count() - 1
 				|| convertFromInput.IndexOf(",") != -1
-				&& convertFromInput.IndexOf(",") == convertFromInput.Count() - 2)
+				&& convertFromInput.IndexOf(",") == convertFromInput.Count() - 2
+				|| convertFromInput.IndexOf(",") != -1
+				&& convertFromInput.IndexOf(",") == convertFromInput.Count() - 3)
 			{
 				return convertFromInput;
 			}
