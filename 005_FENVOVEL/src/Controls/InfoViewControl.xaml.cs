@@ -7,6 +7,7 @@ public partial class InfoViewControl : StackLayout
     public InfoViewControl()
     {
         InitializeComponent();
+        OnTypeChanged(this, null, Type);
     }
 
     public static readonly BindableProperty TitleProperty =
@@ -16,8 +17,8 @@ public partial class InfoViewControl : StackLayout
         BindableProperty.Create(nameof(Text), typeof(string), typeof(InfoViewControl), defaultBindingMode: BindingMode.OneWay, propertyChanged: OnTextChanged);
 
     /// <summary>
-    /// The default of Error does not raise OnTypeChanged, so the background and icon are only
-    /// applied once Type is set to a value that differs from the current one.
+    /// The default of Error does not raise OnTypeChanged, so the constructor applies the
+    /// background and icon for the default Type.
     /// </summary>
     public static readonly BindableProperty TypeProperty =
         BindableProperty.Create(nameof(Type), typeof(WarningLevel), typeof(InfoViewControl), defaultValue: WarningLevel.Error, defaultBindingMode: BindingMode.OneWay, propertyChanged: OnTypeChanged);
