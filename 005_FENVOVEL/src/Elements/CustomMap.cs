@@ -125,7 +125,7 @@ namespace FENVOVEL.Elements
 
                     // Both spans grow by a further 25% so the outer pins sit inside the view.
                     latde *= 1.25;
-                    londe *= 1.25;
+                    londe = Math.Abs(londe) * 1.25;
 
                     // Spans below 2 degrees are raised to 2, so pins close together still show
                     // their surroundings.
