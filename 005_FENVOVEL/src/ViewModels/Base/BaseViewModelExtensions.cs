@@ -18,7 +18,7 @@ public static class BaseViewModelExtensions
             vm.DismissPopup();
             // The result value means nothing here, because the returned Task only signals that the
             // popup was dismissed.
-            tcs.SetResult(false);
+            tcs.TrySetResult(false);
         }));
         vm.ShowPopup(popup);
 
@@ -33,11 +33,11 @@ public static class BaseViewModelExtensions
             new Command(() =>
             {
                 vm.DismissPopup();
-                tcs.SetResult(true);
+                tcs.TrySetResult(true);
             }), new Command(() =>
             {
                 vm.DismissPopup();
-                tcs.SetResult(false);
+                tcs.TrySetResult(false);
             }), PrimaryButton.LeftButton, "", false);
         vm.ShowPopup(popup);
 
@@ -54,11 +54,11 @@ public static class BaseViewModelExtensions
                 // being closed.
                 var text = vm.Popup?.PromptText ?? string.Empty;
                 vm.DismissPopup();
-                tcs.SetResult((true, text));
+                tcs.TrySetResult((true, text));
             }), new Command(() =>
             {
                 vm.DismissPopup();
-                tcs.SetResult((false, string.Empty));
+                tcs.TrySetResult((false, string.Empty));
             }), PrimaryButton.LeftButton, promptText ?? string.Empty, true);
         vm.ShowPopup(popup);
 
