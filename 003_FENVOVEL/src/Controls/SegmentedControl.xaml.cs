@@ -103,7 +103,7 @@ namespace FENVOVEL.Controls
         /// </summary>
 #pragma warning disable CA2211 // Non-constant fields should not be visible
         public static readonly BindableProperty SegmentsProperty = BindableProperty.CreateAttached(
-            nameof(Segments), typeof(List<string>), typeof(SegmentedControl), null, BindingMode.OneWay);
+            nameof(Segments), typeof(IList<string>), typeof(SegmentedControl), null, BindingMode.OneWay);
 #pragma warning restore CA2211 // Non-constant fields should not be visible
 
         /// <summary>
