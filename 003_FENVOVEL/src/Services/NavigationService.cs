@@ -143,7 +143,7 @@ namespace FENVOVEL.Services
 
         public void OnResumePage()
         {
-            (GetCurrentPage().BindingContext as IViewModel).OnViewResumed();
+            (GetCurrentPage().BindingContext as IViewModel)?.OnViewResumed();
         }
 
         protected virtual async Task NavigateAsync(NavigationType navigationType, bool wrapInNavigationPage,
