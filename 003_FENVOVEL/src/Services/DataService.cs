@@ -188,7 +188,7 @@ namespace FENVOVEL.Services
                     if (retrievalMode != RetrievalMode.CacheFirst || (retrievalMode == RetrievalMode.CacheFirst && !result.IsDataAvailable))
                     {
                         // Headers start empty on every request; the network step adds
-                        // If-Modified-Since only when a cache header is stored.
+                        // If-Modified-Since only when a cache header is stored and the cache was read.
                         var headers = new Dictionary<string, string>();
 
                         await GetDataFromNetwork(cachedItem, headers, url, result, jsonSerializerSettings);
@@ -280,7 +280,7 @@ namespace FENVOVEL.Services
         {
             // The header is the UTC time of the last successful request in RFC 1123 form, for
             // example "Tue, 01 Jan 2030 10:00:00 GMT", as written further down.
-            if (!string.IsNullOrEmpty(cachedItem?.CacheHeader))
+            if (!string.IsNullOrEmpty(cachedItem?.CacheHeader) && result.Result != null)
             {
                 headers.Add("If-Modified-Since", cachedItem.CacheHeader);
             }
