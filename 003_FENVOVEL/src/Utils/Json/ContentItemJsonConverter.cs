@@ -21,8 +21,10 @@ namespace FENVOVEL.Utils.Json
 
             var jObject = JObject.Load(reader);
             var currentItem = CreateContentItem(objectType, jObject);
-            // Populate does not accept a null target, so an unknown item type makes this throw
-            // after the error is logged.
+            // Populate does not accept a null target, so an unknown item type gives null after the
+            // error is logged.
+            if (currentItem == null)
+                return null;
             serializer.Populate(jObject.CreateReader(), currentItem);
 
             return currentItem;
