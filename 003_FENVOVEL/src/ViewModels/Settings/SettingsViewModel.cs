@@ -270,6 +270,7 @@ namespace FENVOVEL.ViewModels.Settings
                     return;
 
                 notificationGranted = await _notificationService.RequestPermissionsAsync();
+                IsNotificationPermissionGranted = notificationGranted;
 
                 if (!notificationGranted)
                     await _notificationService.ShowPermissionNotGrantedAlertAsync();
