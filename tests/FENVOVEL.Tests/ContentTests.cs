@@ -17,6 +17,7 @@ public class ContentTests
             { "Id": 99, "Name": "Testland", "TravelAdviceIntroductionContent": [
               { "ContentItemType": "H1", "Text": "Title" },
               { "ContentItemType": "P", "Text": "Paragraph" },
+              { "ContentItemType": "Unknown", "Text": "A kind this version does not know" },
               { "ContentItemType": "UL", "Items": [ { "ContentItemType": "LI", "Text": "a" }, { "ContentItemType": "LI", "Text": "b" } ] },
               { "ContentItemType": "OL", "Items": [ { "ContentItemType": "LI", "Text": "one" }, { "ContentItemType": "LI", "Text": "two" } ] },
               { "ContentItemType": "Button", "Text": "Call", "Uri": "tel:0612345678" },

@@ -79,6 +79,10 @@ public class ConversionTests
         app.Host.Tap("us.gal");
         app.Host.Tap("Imperial Gallon");
         Assert.Contains("l | 10 | imp.gal | 2,1997", Shown(app));
+
+        // Zeros typed as decimals stay, so the next digit lands in the fourth decimal.
+        Keys(app, ",0005");
+        Assert.Contains("l | 10,0005 | imp.gal | 2,1998", Shown(app));
     }
 
     [Fact]
@@ -92,6 +96,23 @@ public class ConversionTests
         app.Host.Tap("Pound");
         Assert.IsType<WeightConversionPage>(app.Host.CurrentPage);
         Assert.Contains("gr | 1.500 | lb | 3,307", Shown(app));
+    }
+
+    [Fact]
+    public void WeightWithoutUnitsShowsOutOfRange()
+    {
+        using var app = new TestApp();
+        var data = Path.Combine(app.ContentFolder, "api/en/v2/conversiondata.json");
+        var json = Newtonsoft.Json.Linq.JObject.Parse(File.ReadAllText(data));
+        json["WeightItems"] = new Newtonsoft.Json.Linq.JArray();
+        File.WriteAllText(data, json.ToString());
+        app.OpenMainTabs(returningUser: true);
+        app.Host.SelectTab("Convert");
+        app.Host.Tap("Weight");
+
+        // Without units the view model uses an empty unit of factor 0: the conversion fails once, not endlessly.
+        Keys(app, "5");
+        Assert.Contains("Weight | 1 | Out of range", Shown(app));
     }
 
     [Fact]
