@@ -3,7 +3,7 @@ using FENVOVEL.ViewModels;
 
 namespace FENVOVEL.Tests;
 
-/// <summary>The converter menu and the currency, volume and weight converters (J22-J25) on the sample conversion data.</summary>
+/// <summary>The converter menu and the currency, volume and weight converters on the sample conversion data.</summary>
 public class ConversionTests
 {
     /// <summary>The screen's texts in order, one " | " between them.</summary>

@@ -6,7 +6,7 @@ using Syncfusion.Maui.ImageEditor;
 
 namespace FENVOVEL.Tests;
 
-/// <summary>Receipts: add (J20), list, rename and delete (J19), view one (J21).</summary>
+/// <summary>Receipts: add, list, rename and delete, view one.</summary>
 public class ReceiptsTests
 {
     [Fact]
