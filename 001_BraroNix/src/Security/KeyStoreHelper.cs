@@ -15,7 +15,7 @@ namespace BraroNix.Security;
 /// </summary>
 internal static class KeyStoreHelper
 {
-	private const string X500PrincipipalName = "CN=";
+	private const string X500PrincipalName = "CN=";
 	private const string KeyStoreProvider = "AndroidKeyStore";
 	private const string EcGenParameterCurveType = "prime256v1";
 	private const string SignatureAlgorithm = "SHA256withECDSA";
@@ -103,16 +103,16 @@ internal static class KeyStoreHelper
 			return true;
 
 		}
-		catch (global::Android.Security.Keystore.UserNotAuthenticatedException del)
+		catch (global::Android.Security.Keystore.UserNotAuthenticatedException e)
 		{
-			global::BraroNix.Logging.Logging.InternalLog(global::BraroNix.Logging.LogLevel.Info, "UserNotAuthenticatedException: " + del?.Message);
+			global::BraroNix.Logging.Logging.InternalLog(global::BraroNix.Logging.LogLevel.Info, "UserNotAuthenticatedException: " + e?.Message);
 			ShowAuthenticationScreen();
 			return false;
 		}
-		catch (global::Android.Security.Keystore.KeyPermanentlyInvalidatedException exc)
+		catch (global::Android.Security.Keystore.KeyPermanentlyInvalidatedException invalidatedException)
 		{
-			global::BraroNix.Logging.Logging.InternalLog(global::BraroNix.Logging.LogLevel.Info, "KeyPermanentlyInvalidatedException: " + exc?.Message);
-			global::Android.Widget.Toast.MakeText(global::Android.App.Application.Context, "Key is invalid\n" + exc.Message, global::Android.Widget.ToastLength.Long).Show();
+			global::BraroNix.Logging.Logging.InternalLog(global::BraroNix.Logging.LogLevel.Info, "KeyPermanentlyInvalidatedException: " + invalidatedException?.Message);
+			global::Android.Widget.Toast.MakeText(global::Android.App.Application.Context, "Key is invalid\n" + invalidatedException.Message, global::Android.Widget.ToastLength.Long).Show();
 			return false;
 		}
 		catch (global::System.Exception ex)
@@ -148,7 +148,7 @@ internal static class KeyStoreHelper
 							.SetAlgorithmParameterSpec(new ECGenParameterSpec(EcGenParameterCurveType))
 							.SetKeySize(256)
 
-							.SetSubject(new X500Principal(X500PrincipipalName + keyName))
+							.SetSubject(new X500Principal(X500PrincipalName + keyName))
 							.SetSerialNumber(BigInteger.ValueOf(1337))
 							.SetStartDate(start.Time)
 							.SetEndDate(end.Time)
@@ -202,16 +202,16 @@ internal static class KeyStoreHelper
 			return dsa.Sign();
 
 		}
-		catch (global::Android.Security.Keystore.UserNotAuthenticatedException del)
+		catch (global::Android.Security.Keystore.UserNotAuthenticatedException e)
 		{
-			global::BraroNix.Logging.Logging.InternalLog(global::BraroNix.Logging.LogLevel.Info, "UserNotAuthenticatedException: " + del?.Message);
+			global::BraroNix.Logging.Logging.InternalLog(global::BraroNix.Logging.LogLevel.Info, "UserNotAuthenticatedException: " + e?.Message);
 			ShowAuthenticationScreen();
 			return new byte[] { };
 		}
-		catch (global::Android.Security.Keystore.KeyPermanentlyInvalidatedException exc)
+		catch (global::Android.Security.Keystore.KeyPermanentlyInvalidatedException invalidatedException)
 		{
-			global::BraroNix.Logging.Logging.InternalLog(global::BraroNix.Logging.LogLevel.Info, "KeyPermanentlyInvalidatedException: " + exc?.Message);
-			global::Android.Widget.Toast.MakeText(global::Android.App.Application.Context, "Key is invalid\n" + exc.Message, global::Android.Widget.ToastLength.Long).Show();
+			global::BraroNix.Logging.Logging.InternalLog(global::BraroNix.Logging.LogLevel.Info, "KeyPermanentlyInvalidatedException: " + invalidatedException?.Message);
+			global::Android.Widget.Toast.MakeText(global::Android.App.Application.Context, "Key is invalid\n" + invalidatedException.Message, global::Android.Widget.ToastLength.Long).Show();
 			return new byte[] { };
 		}
 		catch (global::System.InvalidCastException iex)

@@ -124,13 +124,13 @@ namespace FENVOVEL.Elements
         {
             double longDif = highLong - lowLong;
 
-            int neededNull = 0;
+            int wrapCorrection = 0;
             if (longDif > 180 || longDif < -180)
             {
-                neededNull = longDif > 180 ? -360 : 360;
+                wrapCorrection = longDif > 180 ? -360 : 360;
             }
 
-            return longDif + neededNull;
+            return longDif + wrapCorrection;
         }
 
         private void SetMapInfoWindowClickedEvent()

@@ -39,8 +39,8 @@ namespace FENVOVEL.Pages
                 // Reads the insets from the iOS platform configuration whenever the page raises a
                 // change for "SafeAreaInsets", so subclasses get the current value rather than a
                 // cached one.
-                var safeSteAreaWindow = On<iOS>().SafeAreaInsets();
-                OnSafeAreaInsetsChanged(safeSteAreaWindow);
+                var safeAreaInsets = On<iOS>().SafeAreaInsets();
+                OnSafeAreaInsetsChanged(safeAreaInsets);
             }
         }
 

@@ -393,17 +393,17 @@ namespace FENVOVEL.ViewModels
 			ConversionItems = conversionDataResult.Result.CurrencyItems;
 
 			var savedFromAbbreviation = SettingsService.SavedFromCurrencyConversionItem;
-			var savedToAbbriviation = SettingsService.SavedToCurrencyConversionItem;
+			var savedToAbbreviation = SettingsService.SavedToCurrencyConversionItem;
 
 			// First load only: "From" is forced to Euro, so the saved "From" code is only used as
 			// "To" when the saved "To" was Euro.
 			if (ConvertFromConversionItem == null)
 			{
 				//We have no Conversion-units yet. Only set when this is the first time we call LoadContentAsync()
-				if (savedToAbbriviation.Equals(EuroConversionItem.Abbreviation))
+				if (savedToAbbreviation.Equals(EuroConversionItem.Abbreviation))
 				{
 					//If we do not check this, the previously saved "From"-abbreviation will be transferred to "To" and this will cause problems.
-					savedToAbbriviation = savedFromAbbreviation;
+					savedToAbbreviation = savedFromAbbreviation;
 				}
 
 				savedFromAbbreviation = EuroConversionItem.Abbreviation;
@@ -444,14 +444,14 @@ namespace FENVOVEL.ViewModels
 
 			if (convertToConversionItem == null)
 			{
-				convertToConversionItem = !string.IsNullOrEmpty(savedToAbbriviation)
-					? ConversionItems.FirstOrDefault(x => x.Abbreviation == savedToAbbriviation) //Check for a previously saved unit based on Abbreviation
+				convertToConversionItem = !string.IsNullOrEmpty(savedToAbbreviation)
+					? ConversionItems.FirstOrDefault(x => x.Abbreviation == savedToAbbreviation) //Check for a previously saved unit based on Abbreviation
 					: null;
 			}
 
 			if (convertToConversionItem == null)
 			{
-				convertToConversionItem = savedToAbbriviation == EuroConversionItem.Abbreviation
+				convertToConversionItem = savedToAbbreviation == EuroConversionItem.Abbreviation
 					? EuroConversionItem //Use Euro when Euro was set as previously saved unit.
 					: null;
 			}

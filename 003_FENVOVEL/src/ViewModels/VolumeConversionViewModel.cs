@@ -257,7 +257,7 @@ namespace FENVOVEL.ViewModels
             ConversionItems = response.Result.VolumeItems;
 
             var savedFromAbbreviation = SettingsService.SavedFromVolumeConversionItem;
-            var savedToAbbriviation = SettingsService.SavedToVolumeConversionItem;
+            var savedToAbbreviation = SettingsService.SavedToVolumeConversionItem;
 
             // The unit is chosen in this order: the current selection, looked up by abbreviation
             // in the new list, then the saved setting, then "l", then the first item, then an
@@ -286,8 +286,8 @@ namespace FENVOVEL.ViewModels
 
             if (to == null)
             {
-                to = !string.IsNullOrEmpty(savedToAbbriviation)
-                    ? ConversionItems.FirstOrDefault(x => x.Abbreviation == savedToAbbriviation)
+                to = !string.IsNullOrEmpty(savedToAbbreviation)
+                    ? ConversionItems.FirstOrDefault(x => x.Abbreviation == savedToAbbreviation)
                     : null;
             }
 

@@ -217,7 +217,7 @@ namespace FENVOVEL.ViewModels
             ConversionItems = conversionData.Result.WeightItems;
 
             string savedFromAbbreviation = SettingsService.SavedFromWeightConversionItem;
-            string savedToAbbriviation = SettingsService.SavedToWeightConversionItem;
+            string savedToAbbreviation = SettingsService.SavedToWeightConversionItem;
 
             //assign default values if no value is assigned currently or if the unit is unknown
             ConversionItem fromItem = !string.IsNullOrEmpty(ConvertFromConversionItem?.Abbreviation) ? ConversionItems.FirstOrDefault(x => x.Abbreviation == ConvertFromConversionItem.Abbreviation) : null;
@@ -238,7 +238,7 @@ namespace FENVOVEL.ViewModels
             ConversionItem toItem = !string.IsNullOrEmpty(ConvertToConversionItem?.Abbreviation) ? ConversionItems.FirstOrDefault(x => x.Abbreviation == ConvertToConversionItem.Abbreviation) : null;
             if (toItem == null)
             {
-                toItem = !string.IsNullOrEmpty(savedToAbbriviation) ? ConversionItems.FirstOrDefault(x => x.Abbreviation == savedToAbbriviation) : null;
+                toItem = !string.IsNullOrEmpty(savedToAbbreviation) ? ConversionItems.FirstOrDefault(x => x.Abbreviation == savedToAbbreviation) : null;
             }
 
             if (toItem == null)

@@ -156,13 +156,13 @@ namespace FENVOVEL.Elements
             // Example: 170 and -170 differ by 340, which wraps to -20; any result outside
             // -180..180 is shifted by 360 into that range.
             var lngDistance = highLong - lowLong;
-            var julio = 0;
+            var wrapCorrection = 0;
             if (lngDistance > 180 || lngDistance < -180)
             {
-                julio = lngDistance > 180 ? -360 : 360;
+                wrapCorrection = lngDistance > 180 ? -360 : 360;
             }
 
-            return lngDistance + julio;
+            return lngDistance + wrapCorrection;
         }
 
         /// <summary>

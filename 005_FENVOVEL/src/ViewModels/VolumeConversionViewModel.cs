@@ -258,7 +258,7 @@ public class VolumeConversionViewModel : BaseViewModel
 
         ConversionItems = conversionDataResult.Result.VolumeItems;
         var savedFromAbbreviation = SettingsService.SavedFromVolumeConversionItem;
-        var savedToAbbriviation = SettingsService.SavedToVolumeConversionItem;
+        var savedToAbbreviation = SettingsService.SavedToVolumeConversionItem;
 
         // The currently selected unit is kept if the new list still has its abbreviation.
         // Otherwise the saved one is used, then "l", then the first item, then an empty item, so
@@ -279,8 +279,8 @@ public class VolumeConversionViewModel : BaseViewModel
             !string.IsNullOrEmpty(ConvertToConversionItem?.Abbreviation)
                 ? ConversionItems.FirstOrDefault(x => x.Abbreviation == ConvertToConversionItem.Abbreviation)
                 : null;
-        currentToInput ??= !string.IsNullOrEmpty(savedToAbbriviation)
-            ? ConversionItems.FirstOrDefault(x => x.Abbreviation == savedToAbbriviation)
+        currentToInput ??= !string.IsNullOrEmpty(savedToAbbreviation)
+            ? ConversionItems.FirstOrDefault(x => x.Abbreviation == savedToAbbreviation)
             : null;
         currentToInput ??= ConversionItems.FirstOrDefault(x => x.Abbreviation == "us.gal")
                            ?? ConversionItems.FirstOrDefault()

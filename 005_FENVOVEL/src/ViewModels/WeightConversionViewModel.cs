@@ -215,7 +215,7 @@ namespace FENVOVEL.ViewModels
             ConversionItems = conversionDataResult.Result.WeightItems;
 
             var savedFromAbbreviation = SettingsService.SavedFromWeightConversionItem;
-            var savedToAbbriviation = SettingsService.SavedToWeightConversionItem;
+            var savedToAbbreviation = SettingsService.SavedToWeightConversionItem;
 
             // get current conversion items from the new list
             var currentFromInput = !string.IsNullOrEmpty(ConvertFromConversionItem?.Abbreviation) ? ConversionItems.FirstOrDefault(x => x.Abbreviation == ConvertFromConversionItem.Abbreviation) : null;
@@ -223,7 +223,7 @@ namespace FENVOVEL.ViewModels
             currentFromInput ??= ConversionItems.FirstOrDefault(x => x.Abbreviation == "gr") ?? ConversionItems.FirstOrDefault() ?? new ConversionItem();
 
             var currentToInput = !string.IsNullOrEmpty(ConvertToConversionItem?.Abbreviation) ? ConversionItems.FirstOrDefault(x => x.Abbreviation == ConvertToConversionItem.Abbreviation) : null;
-            currentToInput ??= !string.IsNullOrEmpty(savedToAbbriviation) ? ConversionItems.FirstOrDefault(x => x.Abbreviation == savedToAbbriviation) : null;
+            currentToInput ??= !string.IsNullOrEmpty(savedToAbbreviation) ? ConversionItems.FirstOrDefault(x => x.Abbreviation == savedToAbbreviation) : null;
             currentToInput ??= ConversionItems.FirstOrDefault(x => x.Abbreviation == "kg") ?? ConversionItems.FirstOrDefault() ?? new ConversionItem();
 
             ConvertFromConversionItem = currentFromInput;

@@ -19,7 +19,7 @@ namespace BraroNix.Security.Android
   /// </summary>
   internal static class KeyStoreHelper
   {
-    private const string X500PrincipipalName = @"CN=";
+    private const string X500PrincipalName = @"CN=";
     private const string KeyStoreProvider = @"AndroidKeyStore";
     private const string EcGenParameterCurveType = @"prime256v1";
     private const string SignatureAlgorithm = @"SHA256withECDSA";
@@ -153,7 +153,7 @@ namespace BraroNix.Security.Android
           .SetKeyType(@"EC")
           .SetAlgorithmParameterSpec(new ECGenParameterSpec(EcGenParameterCurveType))
           .SetKeySize(256)
-          .SetSubject(new X500Principal(X500PrincipipalName + keyName))
+          .SetSubject(new X500Principal(X500PrincipalName + keyName))
           .SetSerialNumber(BigInteger.ValueOf(1337))
           .SetStartDate(start.Time)
           .SetEndDate(end.Time)
