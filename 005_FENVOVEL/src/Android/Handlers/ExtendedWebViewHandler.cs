@@ -24,8 +24,6 @@ public class ExtendedWebViewHandler : WebViewHandler
 
 	protected override global::Android.Webkit.WebView CreatePlatformView()
 	{
-		var nativeWebView = base.CreatePlatformView();
-
-		return nativeWebView;
+		return base.CreatePlatformView();
 	}
 }
