@@ -10,9 +10,10 @@ public class ConversionTests
     private static string Shown(TestApp app) =>
         string.Join(" | ", app.Screen().Split('\n').Select(x => x.Trim()).Where(x => x.Length > 0));
 
-    private static TestApp OpenConverter(string converter, string dataFolder = null)
+    private static TestApp OpenConverter(string converter, string dataFolder = null, Action<TestApp> prepare = null)
     {
         var app = new TestApp(dataFolder: dataFolder);
+        prepare?.Invoke(app);
         app.OpenMainTabs(returningUser: true);
         app.Host.SelectTab("Convert");
         app.Host.Tap(converter);
@@ -101,14 +102,14 @@ public class ConversionTests
     [Fact]
     public void WeightWithoutUnitsShowsOutOfRange()
     {
-        using var app = new TestApp();
-        var data = Path.Combine(app.ContentFolder, "api/en/v2/conversiondata.json");
-        var json = Newtonsoft.Json.Linq.JObject.Parse(File.ReadAllText(data));
-        json["WeightItems"] = new Newtonsoft.Json.Linq.JArray();
-        File.WriteAllText(data, json.ToString());
-        app.OpenMainTabs(returningUser: true);
-        app.Host.SelectTab("Convert");
-        app.Host.Tap("Weight");
+        static void NoWeightUnits(TestApp app)
+        {
+            var data = Path.Combine(app.ContentFolder, "api/en/v2/conversiondata.json");
+            var json = Newtonsoft.Json.Linq.JObject.Parse(File.ReadAllText(data));
+            json["WeightItems"] = new Newtonsoft.Json.Linq.JArray();
+            File.WriteAllText(data, json.ToString());
+        }
+        using var app = OpenConverter("Weight", prepare: NoWeightUnits);
 
         // Without units the view model uses an empty unit of factor 0: the conversion fails once, not endlessly.
         Keys(app, "5");

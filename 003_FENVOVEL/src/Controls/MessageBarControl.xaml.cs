@@ -53,7 +53,7 @@ namespace FENVOVEL.Controls
             
             // Text, icon and colour are applied for any bar, but before the first layout (height under
             // 1) the slide is skipped.
-            if (newValue == null || c.Bounds.Height < 1)
+            if (c.Bounds.Height < 1)
             {
                 return;
             }

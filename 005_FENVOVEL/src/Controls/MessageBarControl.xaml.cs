@@ -40,7 +40,7 @@ public partial class MessageBarControl : StackLayout
 
             // Before the first layout the height is zero, so showing or hiding is skipped until
             // the bar has a real size to slide from.
-            if (newValue is not null && view.Bounds.Height >= 1)
+            if (view.Bounds.Height >= 1)
             {
                 if (((MessageBar)newValue).Show)
                 {

@@ -21,9 +21,4 @@ public class ExtendedWebViewHandler : WebViewHandler
 				handler.PlatformView.SetWebViewClient(new ExtendedWebViewClient(handler.VirtualView as CustomWebView, extendedHandler));
 		});
 	}
-
-	protected override global::Android.Webkit.WebView CreatePlatformView()
-	{
-		return base.CreatePlatformView();
-	}
 }

@@ -30,11 +30,6 @@ public class WorldMapWebViewHandler : WebViewHandler
 		});
 	}
 
-	protected override global::Android.Webkit.WebView CreatePlatformView()
-	{
-		return base.CreatePlatformView();
-	}
-
 	protected override void ConnectHandler(global::Android.Webkit.WebView platformView)
 	{
 		base.ConnectHandler(platformView);
