@@ -208,7 +208,7 @@ namespace BraroNix.Network
         }
 
         /// <summary>
-        /// Applies the handler redirect setting first, then the client timeout, then the stored
+        /// Applies the client timeout first, then the handler redirect setting, then the stored
         /// default.
         /// </summary>
         public static void UpdateDefaultNetworkConfiguration(NetworkConfiguration networkConfiguration)
@@ -216,10 +216,10 @@ namespace BraroNix.Network
             if (networkConfiguration == null)
                 throw new ArgumentNullException(nameof(networkConfiguration));
 
-            UpdateDefaultNetworkConfigurationForNativeHandler(networkConfiguration);
-            // HttpClient rejects Timeout changes once it has sent a request. If this throws, the
-            // handler change above stays applied and the stored configuration is not replaced.
+            // HttpClient rejects Timeout changes once it has sent a request. If this throws, neither
+            // the handler nor the stored configuration has been changed.
             DefaultHttpClient.Timeout = networkConfiguration.Timeout;
+            UpdateDefaultNetworkConfigurationForNativeHandler(networkConfiguration);
             DefaultNetworkConfiguration = networkConfiguration;
         }
 
