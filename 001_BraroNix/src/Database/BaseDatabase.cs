@@ -85,10 +85,9 @@ namespace BraroNix.Database
             // If we fail, run the code to handle this - which throws by default
             if (existingDatabase && !this.UpgradeIfNeeded(sqliteConnectionWithLock))
             {
-                // The default throws DatabaseFailedUpgradeException; if an override returns, this
-                // call skips CreateTables and does not open the async connection.
+                // The default throws DatabaseFailedUpgradeException; if an override returns, the
+                // tables are created and the async connection is opened as below.
                 this.HandleFailedUpgrade();
-                return;
             }
 
             // A new file starts at the current schema, so record its version now
