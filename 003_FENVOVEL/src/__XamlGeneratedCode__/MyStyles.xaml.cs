@@ -4,9 +4,6 @@ using Xamarin.Forms;
 using Xamarin.Forms.Internals;
 
 namespace __XamlGeneratedCode__ {
-    [global::System.ComponentModel.EditorBrowsableAttribute(global::System.ComponentModel.EditorBrowsableState.Never)]
-    [Xamarin.Forms.Xaml.XamlFilePathAttribute("Resources/Styles/MyStyles.xaml")]
-    [Xamarin.Forms.Xaml.XamlCompilationAttribute(Xamarin.Forms.Xaml.XamlCompilationOptions.Compile)]
     public partial class __Type8265561e653542cd8c5617219665df37 : global::Xamarin.Forms.ResourceDictionary {
         /// <summary>
         /// Each name must match both a XAML file under DataTemplates and the resource key read back
